@@ -1,6 +1,5 @@
 using System;
-using DxLibDotNet;
-using my_application;
+using DxLibDLL;
 
 namespace Gardener
 {

@@ -1,5 +1,5 @@
 using System;
-using static DxLibDotNet.DX;
+using static DxLibDLL.DX;
 
 namespace Gardener
 {

@@ -21,6 +21,8 @@ namespace Gardener
         [STAThread]
         private static void Main()
         {
+            //Shift_JISを使えるようにする（.NET）
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             //データフォルダにあるDxaファイルを開く
             //Gardenクラスの情報を取得＆格納
             DxLibDLL.DX.SetDXArchiveKeyString("ARCHIVE_KEY_PLACEHOLDER");          //暗号化キー

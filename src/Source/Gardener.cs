@@ -1,6 +1,6 @@
 using System;
 
-using static DxLibDotNet.DX;
+using static DxLibDLL.DX;
 
 namespace Gardener {
     partial class Garden {

@@ -1,6 +1,5 @@
 using System;
 using static DxLibDLL.DX;
-using static Gardener.FlontFunctions;
 
 namespace Gardener
 {
