@@ -42,6 +42,97 @@ namespace Gardener
             chaosphere, bomb, bakuso_car,
         }
 
+        //敵の状態（Garden.2.csの命令と同じ番号）
+        public enum sta : int
+        {
+            wait = 0, walk = 1, dash = 2, fountain = 8
+        }
+        public enum jump_mode : int
+        {
+            ground = 0
+        }
+        public enum blend : int
+        {
+            alpha = DX.DX_BLENDMODE_ALPHA
+        }
+        //キー番号
+        public enum KEY : int
+        {
+            K_Attack = Key_atk, K_Creation = Key_jump, K_left = Key_left, K_right = Key_right
+        }
+        public enum PAD : int
+        {
+            B1 = Key_atk   //パッドの1ボタン（Z）
+        }
+        //複製能力の状態
+        public enum ObjectStat : int
+        {
+            Heart_Idle = 1, Energon_Idle = 2, Energon_Ability = 12, Heart_Japanize = 35,
+            Heart_Magnet = 43, Heart_Ability = 50, Avoid = 51
+        }
+        public enum CharMode : int
+        {
+            Goofoth = 2
+        }
+        //複製できるギミックのID
+        public enum GimmickId : int
+        {
+            Heart_Fullcharge = 16, Fluville_Propeller = 17, Heart_Gouentou = 25, Heart_Dimensional_Toge = 28,
+            Heart_Magnet_hand = 34, Fluville_Magnet = 35, Heart_Japanize = 43, Echo_1 = 44,
+            Heart_Mille_Tiger = 45, Energon_Guruine = 47, Energon_Warp_start = 50, Garte_cannon = 51
+        }
+        //ダメージ量
+        public enum DMG_TYPE : int
+        {
+            NATRUAL = 1, EXTENSION = 8, IMPACT = 8, SPECIAL = 8
+        }
+        //オブジェクトの要素（Obj_playerと同じ番号）
+        public enum Elements : short
+        {
+            PLAYER = 1, PLAYER_SHOT = 3
+        }
+        public enum ELEM : int
+        {
+            LIGHT_ELEMENT = 1
+        }
+        public enum Mw : int
+        {
+            att_ica = 1
+        }
+        public enum PLAYER_STAT : int
+        {
+            DASH = 2
+        }
+        public enum Bounce : int
+        {
+            OVER_ROAD = 2
+        }
+        public enum CharaID : int
+        {
+            CHARA_AI = 0, CHARA_TAIL = 3, CHARA_MW = 5
+        }
+        public enum DIRECT : int
+        {
+            RIGHT = 1, LEFT = -1
+        }
+        //乗ったときに働くギミックのID
+        public enum GIMMICKE : int
+        {
+            NORMAL_HEART = 18, ICE_CUBE = 30, NORMAL_KEY = 40, SAVEPOINT = 50, F_MS_BEAM = 60
+        }
+        public enum JEWEL : int
+        {
+            NORMAL = 17, HARD = 28, EXTENTION = 41
+        }
+        public enum DWARFS : int
+        {
+            DWARF_NORMAL = 32
+        }
+        public enum WEAPON : int
+        {
+            MAGIC_STICK = 47
+        }
+
         byte[] hitkey = new byte[object_max];
         byte[] keyboard = new byte[object_max];
         byte[] trigger = new byte[object_max];

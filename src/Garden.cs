@@ -34,6 +34,90 @@ namespace Gardener
         private const short Key_menu = 0x1F;
         private const short Key_trash = 0x20;
         private const short Key_W = 0x11;
+        //キー番号（hitkey[]・trigger[]の添え字）
+        private static class byte_num
+        {
+            public const int ENT_key = Key_jump;     //C:ジャンプ
+            public const int S_key = Key_atk;        //Z:攻撃
+            public const int A_key = Key_craft;      //A:複製
+            public const int f_key = Key_dash;       //X:ダッシュ
+            public const int below_key = Key_down;
+            public const int left_key = Key_left;
+            public const int right_key = Key_right;
+            //素材番号（mat.material_num[]の添え字）
+            public const int magnet = 5;             //N極磁石
+            public const int rainbow = 6;            //S極磁石
+            public const int hammer = 7;
+            public const int feather = 10;
+        }
+        //プレイヤーの状態番号（Act_statusと同じ並び）
+        private static class stat_num
+        {
+            public const int stand = (int)Act_status.Act_wait;
+            public const int stop = (int)Act_status.Act_wait;
+            public const int dash = (int)Act_status.Act_run;
+            public const int jump = (int)Act_status.Act_jump;
+            public const int silding = (int)Act_status.Act_slide;
+            public const int back = (int)Act_status.Act_back;
+            public const int swim = (int)Act_status.Act_swim;
+            public const int take_on = (int)Act_status.Act_take;
+            public const int toybox_on = (int)Act_status.Act_toyb;
+            public const int attack = (int)Act_status.Act_atk1;
+            public const int sword = (int)Act_status.Act_atk2;
+            public const int normal_attack = (int)Act_status.Act_atk3;
+            public const int nironiro = (int)Act_status.Act_atk4;
+            public const int bullet = (int)Act_status.Act_atk5;
+            //ドルチェ
+            public const int cool_dash = 47;
+            public const int heavy_kick = 48;
+            public const int dolce_dash_ham = 50;
+            public const int dolce_huge_ham = 51;
+            //エルサパ
+            public const int copy_on = AC.GR_REP_START;
+            public const int beam_punch = AC.GR_JUMP;
+            public const int punch = AC.GR_JR;
+            public const int dash_attack = AC.GR_UPP;
+            public const int air_attack = AC.GR_MOON;
+            //複製能力
+            public const int papi = (int)ObjectStat.Heart_Ability;
+            public const int punyo = (int)ObjectStat.Avoid;
+            public const int kero = 49;
+            public const int throw_pole = 34;
+        }
+        //エルサパの行動番号
+        private static class AC
+        {
+            public const int STANDING = (int)Act_status.Act_wait;
+            public const int SQUIRREL = (int)Act_status.Act_run;
+            public const int MW_BACK = (int)Act_status.Act_back;
+            public const int GR_PUPPET = (int)Act_status.Act_take;
+            public const int MD_SLIDE = Mode_dash;
+            public const int GR_REP_START = 46;      //複製の矢
+            public const int GR_JUMP = 48;
+            public const int GR_JR = 52;             //ばねキック
+            public const int GR_STAMP = 53;
+            public const int GR_UPP = 54;
+            public const int GR_MOON = 55;
+        }
+        //ダメージの種類（Action_damage_dealのtype）
+        private static class HIT_TYPE
+        {
+            public const int LIGHT = 0;              //よろめく
+        }
+        //エフェクトのアニメ番号と合成
+        private static class ef_type
+        {
+            public const int move = 0;
+        }
+        private static class ef_blend
+        {
+            public const int add = DX.DX_BLENDMODE_ADD;
+        }
+        //攻撃判定の種類
+        private static class temp_hit_tbl
+        {
+            public const int fromstan = 4;           //持ち物の攻撃判定
+        }
         /* 識別子 **************************************************/
         //変更型
         private const short Obj_player = 1;//プレイヤー
@@ -171,6 +255,15 @@ namespace Gardener
         private const short Stage_max_x = 32 * 32;//ステージX端限界
         private const short Stage_max_y = 32 * 32;//ステージY端限界
         private const short block_size = 32;
+        private const short sc_chip = block_size;
+        private const short layer_max = Layer_max;
+        private const int size_max = Stage_max_x;
+        private const int proj_width = window_x;
+        private const int proj_height = window_y;
+        private const int pl_wd = window_x / block_size;//画面に入るタイル数
+        private const int pl_hi = window_y / block_size;
+        private const int DX_TRUE = DX.TRUE;
+        private const int DX_FALSE = DX.FALSE;
         //マスクモード(当作品唯一の黒バックで効果かけられないマイナス演出)
         private const short Mask_time = 30;
         private bool mask_decrement;

@@ -1219,7 +1219,7 @@ namespace Gardener
 
                             if (obj.invinsible[i] != true)
                             {
-                                Action_damage_deal(i, 1);
+                                Action_damage_deal(i, 1, 1);
                                 if (attack_self != true)
                                 {
                                     obj.vx[i] = 10 * obj.direct[i] * -1;
@@ -1238,7 +1238,7 @@ namespace Gardener
 
                             if (obj.invinsible[k] != true)
                             {
-                                Action_damage_deal(k, 1);
+                                Action_damage_deal(k, 1, 1);
 
                                 if (attack_other != true)
                                 {

@@ -126,7 +126,7 @@ namespace Gardener
 			int wl_i = (wind_cnt / 15);
 			if (wind_cnt % 15 == 0)
 			{
-				num_ef =Action_beffect_appear(-1, "wind.png", 0, winp_set, winp_list[wl_i] * 32, wind_direct * sp, 0.00, 1);
+				num_ef =Action_beffect_appear(-1, "wind.png", 0, winp_set, winp_list[wl_i] * 32, wind_direct * sp, 0.00, 1, "", true, true);
 				ef.blend_pal[num_ef] = 192;
 				ef.aniloop[num_ef] = true;
 				ef.loop_max[num_ef] = 224;
@@ -136,7 +136,7 @@ namespace Gardener
 			if (event_run) return;
 			for (int i = 0; i < 15; i++)
 			{
-				num_ef = Action_beffect_appear(-1, "wind.png", 6, winp_set, i * 32, wind_direct * sp, 0.00, 1);
+				num_ef = Action_beffect_appear(-1, "wind.png", 6, winp_set, i * 32, wind_direct * sp, 0.00, 1, "", true, true);
 				ef.animanual[num_ef] = true;
 				ef.anima_grafixed[num_ef] = true;
 				Action_wind_appear(3, num_ef, 3, 0.00, 0.00);
