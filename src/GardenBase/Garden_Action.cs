@@ -1120,6 +1120,135 @@ namespace Gardener
 			return spawnd;
 		}
 
+		//空いているオブジェクト番号を探す（ないときは255）
+		int Action_object_vacant()
+		{
+			for (int in_int = 0; in_int < object_max; in_int++)
+			{
+				if (obj.exist[in_int] == false)
+				{
+					return in_int;
+				}
+			}
+			//なかったとき
+			C_write("object_full!!");
+			return 255;
+		}
+
+		int Action_enemy_set(int id, double x, double y, double _colx, double _coly)
+		{
+			//初めに空を探す
+			int spawnd = Action_object_vacant();
+			if (spawnd == 255)
+			{
+				return 255;
+			}
+
+			//exist
+			obj.exist[spawnd] = true;
+			//種類別
+			obj.element[spawnd] = Obj_enemy;
+			//敵番号
+			obj.id[spawnd] = id;
+			//キャラグラフィック
+			obj.g_id[spawnd] = pl_data.chara_grafic_name(en_data.grafic_name[id]);
+			//座標
+			obj.x[spawnd] = x;
+			obj.y[spawnd] = y;
+			//移動値
+			obj.vx[spawnd] = 0;
+			obj.vy[spawnd] = 0;
+			//向き
+			obj.direct[spawnd] = -1;
+			//当たり判定
+			obj.col_x[spawnd] = _colx;
+			obj.col_y[spawnd] = _coly;
+			obj.collide[spawnd] = true;
+
+			//データベースから読み込んでくる
+			obj.hp[spawnd] = en_data.hp[id];
+			obj.gravity[spawnd] = en_data.gravity[id];
+			obj.Boss[spawnd] = en_data.Boss[id];
+			//動き方
+			obj.program[spawnd] = en_data.move_type[id] == "program";
+			obj.walking[spawnd] = en_data.move_type[id] == "walk";
+			obj.order_name[spawnd] = en_data.loop_act[id];
+
+			//状態
+			obj.stat[spawnd] = 0;
+			obj.move_count[spawnd] = 0;
+
+			return spawnd;
+		}
+
+		int Action_enemy_set_f(int pr_num, int _enemy_id, double follow_x, double follow_y, int dir)
+		{
+			int spawnd = -1;
+
+			int g = pl_data.chara_grafic_name(en_data.grafic_name[_enemy_id]);
+			spawnd = Action_enemy_set(_enemy_id, obj.x[pr_num], obj.y[pr_num], pl_data.div_x[g], pl_data.div_y[g]);
+			//parentを入れて追従
+			obj.parent[spawnd] = pr_num;
+			obj.follow[spawnd] = true;
+			obj.follow_x[spawnd] = follow_x;
+			obj.follow_y[spawnd] = follow_y;
+			obj.follow_dir[spawnd] = dir;
+
+			return spawnd;
+		}
+
+		int Action_player_set(int chara_id, double x, double y)
+		{
+			//初めに空を探す
+			int spawnd = Action_object_vacant();
+			if (spawnd == 255)
+			{
+				return 255;
+			}
+
+			//exist
+			obj.exist[spawnd] = true;
+			//種類別
+			obj.element[spawnd] = Obj_player;
+			//キャラ番号とグラフィック
+			obj.id[spawnd] = chara_id;
+			obj.g_id[spawnd] = chara_id;
+			//座標
+			obj.x[spawnd] = x;
+			obj.y[spawnd] = y;
+			//移動値
+			obj.vx[spawnd] = 0;
+			obj.vy[spawnd] = 0;
+			//向き
+			obj.direct[spawnd] = 1;
+			//当たり判定
+			obj.col_x[spawnd] = pl_data.col_x[chara_id];
+			obj.col_y[spawnd] = pl_data.col_y[chara_id];
+			obj.collide[spawnd] = true;
+			//体力
+			obj.hp[spawnd] = Player_hp;
+			obj.gravity[spawnd] = true;
+			obj.take_id[spawnd] = -1;
+
+			//状態
+			obj.stat[spawnd] = 0;
+			obj.mode[spawnd] = Mode_walk;
+			obj.move_count[spawnd] = 0;
+
+			current_player = spawnd;
+			return spawnd;
+		}
+
+		//クロウサの形態切り替え（3:クロウサ 4:クロウサEA）
+		void Action_player_change(int form, int num)
+		{
+			int id = (int)Chara_num.kurousa_nd + form - 3;
+			obj.id[num] = id;
+			obj.g_id[num] = id;
+			obj.col_x[num] = pl_data.col_x[id];
+			obj.col_y[num] = pl_data.col_y[id];
+		}
+
 
 		int Action_gimmick_check(int x, int y)
 		{
