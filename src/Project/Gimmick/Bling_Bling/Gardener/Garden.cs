@@ -633,6 +633,127 @@ namespace Gardener
             }
         }
 
+        /// <summary>
+        /// 速度を足した位置で壁・床との当たり判定を取り、めり込んだぶんを戻す
+        /// </summary>
+        /// <param name="i">オブジェクトの番号</param>
+        private void Action_object_colride(int i)
+        {
+            // 追尾式は親について行く
+            if (obj.follow[i] && obj.parent[i] >= 0)
+            {
+                int p = obj.parent[i];
+                obj.x[i] = obj.x[p] + obj.follow_x[i] * obj.direct[p];
+                obj.y[i] = obj.y[p] + obj.follow_y[i];
+                obj.direct[i] = obj.direct[p] * obj.follow_dir[i];
+                return;
+            }
+
+            double[] result = Action_collide(obj.x[i] + obj.vx[i] + obj.wvx[i], obj.y[i] + obj.vy[i] + obj.wvy[i], obj.vx[i], obj.vy[i],
+                obj.stat[i], obj.col_x[i], obj.col_y[i], obj.element[i], obj.pratform_down[i], obj.wallrun[i], obj.ghost[i], obj.mode[i]);
+            Action_block_collide(i, ref result);     // ブロックになっているギミック
+
+            obj.x[i] = result[0];
+            obj.y[i] = result[1];
+            obj.vx[i] = result[2];
+            obj.vy[i] = result[3];
+            // 着地（初回着地はlandingで知らせる）
+            bool land = result[5] == 1.0;
+            if (land && !obj.land[i]) { obj.landing[i] = true; }
+            obj.land[i] = land;
+            // 壁（1:右 2:左）
+            obj.wallflag[i] = (int)result[7];
+            // 坂・壁ランプを走る
+            if (result[9] == 1.0 || result[9] == 4.0) { obj.wallrun[i] = true; }
+            if (result[9] == 3.0) { obj.wallrun[i] = false; }
+            if (obj.wallrun[i]) { obj.angle[i] = result[10]; }
+        }
+
+        /// <summary>
+        /// オブジェクトの種類ごとに毎フレームの行動を起こす
+        /// </summary>
+        /// <param name="i">オブジェクトの番号</param>
+        private void Action_player_move(int i)
+        {
+            // 無敵時間と操作停止時間を数える
+            if (obj.inv_count[i] >= 1)
+            {
+                obj.inv_count[i]++;
+                if (obj.inv_count[i] > obj.inv_limit[i]) { obj.invinsible[i] = false; obj.inv_count[i] = 0; }
+            }
+            if (obj.control_stop[i] && obj.control_limit[i] >= 1)
+            {
+                obj.control_count[i]++;
+                if (obj.control_count[i] >= obj.control_limit[i]) { obj.control_stop[i] = false; obj.control_count[i] = 0; }
+            }
+
+            switch (obj.element[i])
+            {
+                case Obj_player:
+                    if (obj.modechange[i])
+                    {
+                        if (obj.mode[i] == Mode_fly) { Action_flyset(i); }
+                        else if (obj.mode[i] == Mode_swim) { Action_swimset(i); }
+                        else { Action_walkset(i); }
+                    }
+                    Act_walkobserver(i);
+                    Action_landeffect(i);
+                    if (obj.stat[i] == 8)       // ダメージでよろめく間は操作できない
+                    {
+                        Action_gimmick_damage(i);
+                        Action_Frict(i);
+                        break;
+                    }
+                    switch (obj.mode[i])
+                    {
+                        case Mode_fly: Action_movefly(i); break;
+                        case Mode_swim: Action_moveswim(i); break;
+                        case Mode_rail: Action_moverail(i); break;
+                        case Mode_rungame: Action_moverungame(i); break;
+                        default: Action_movewalk(i); break;     // 歩き・ダッシュ・落下
+                    }
+                    break;
+                case Obj_enemy:
+                    Action_enemy_base(i);
+                    if (obj.stat[i] == 8)
+                    {
+                        Action_enemy_damage(i);
+                        Action_enemy_damage_react(i);
+                    }
+                    else if (obj.stat[i] == 9)
+                    {
+                        Action_enemy_knockout(i);
+                    }
+                    else
+                    {
+                        Action_enemy_status(i);
+                        if (obj.program[i]) { Action_enemy_program(i); }
+                        Action_enemy_act(i);
+                        if (!string.IsNullOrEmpty(obj.move_type[i])) { Action_order_mover(i); }
+                    }
+                    break;
+                case Obj_gimmick:
+                case Obj_material:
+                    if (obj.element[i] == Obj_gimmick)
+                    {
+                        Action_gimmick_collide(i);
+                        if (obj.stat[i] == 8) { Action_gimmick_damage(i); }
+                        else if (obj.stat[i] == 9) { Action_gimmick_knockout(i); }
+                    }
+                    else
+                    {
+                        Action_material_mover(i);
+                    }
+                    Action_gravity_control(i);
+                    if (obj.land[i]) { Action_Frict(i); }
+                    break;
+                case Obj_event:
+                    Action_event_base(i);
+                    if (obj.event_order[i]) { Action_event_order(i); }
+                    break;
+            }
+        }
+
         private void Action_wall_killer(int num)
         {
             int chip_x = (int)(obj.x[num] + Max_speed) / 32;
@@ -654,7 +775,7 @@ namespace Gardener
                 {
                     if (obj.element[num] == 1)
                     {
-                        Action_damage_deal(num, 6);
+                        Action_damage_deal(num, 6, 1);
                         obj.vx[num] = 0;
                         obj.vy[num] = 0;
                     }
