@@ -696,21 +696,24 @@ namespace Gardener
                         else if (obj.mode[i] == Mode_swim) { Action_swimset(i); }
                         else { Action_walkset(i); }
                     }
-                    Act_walkobserver(i);
+                    Act_walkobserver(i);        // 着地と重力
+                    if (obj.land[i]) { obj.vy[i] = 0; }     // 地面にいるときは速度リセット
                     Action_landeffect(i);
                     if (obj.stat[i] == 8)       // ダメージでよろめく間は操作できない
                     {
                         Action_gimmick_damage(i);
                         Action_Frict(i);
-                        break;
                     }
-                    switch (obj.mode[i])
+                    else
                     {
-                        case Mode_fly: Action_movefly(i); break;
-                        case Mode_swim: Action_moveswim(i); break;
-                        case Mode_rail: Action_moverail(i); break;
-                        case Mode_rungame: Action_moverungame(i); break;
-                        default: Action_movewalk(i); break;     // 歩き・ダッシュ・落下
+                        switch (obj.mode[i])
+                        {
+                            case Mode_fly: Action_movefly(i); break;
+                            case Mode_swim: Action_moveswim(i); break;
+                            case Mode_rail: Action_moverail(i); break;
+                            case Mode_rungame: Action_moverungame(i); break;
+                            default: Action_movewalk(i); break;     // 歩き・ダッシュ・落下
+                        }
                     }
                     break;
                 case Obj_enemy:
