@@ -1169,6 +1169,12 @@ namespace Gardener
 			obj.hp[spawnd] = en_data.hp[id];
 			obj.gravity[spawnd] = en_data.gravity[id];
 			obj.Boss[spawnd] = en_data.Boss[id];
+			if (obj.Boss[spawnd])
+			{
+				//ボス部屋にしてゲージを出す
+				boss_room = true;
+				boss_num = spawnd;
+			}
 			//動き方
 			obj.program[spawnd] = en_data.move_type[id] == "program";
 			obj.walking[spawnd] = en_data.move_type[id] == "walk";
