@@ -1,0 +1,138 @@
+using System.Reflection;
+using System.Text;
+
+namespace Gardener.Tests;
+
+/// <summary>
+/// はじまりのステージ（title/stage_38/1）をプログラムと同じ読み込みで組み、一フレームずつ進めてルールを見る。
+/// データはゲームフォルダの写しから読む（作業フォルダをそこにする）。
+/// </summary>
+public class RuleTests : IDisposable
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+    readonly GameRun folder = new GameRun();
+    readonly Garden game;
+    readonly string home = Environment.CurrentDirectory;
+    byte[] held = new byte[256];
+
+    public RuleTests()
+    {
+        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        Environment.CurrentDirectory = folder.Folder;
+        game = new Garden();
+        Call("start_initialize");
+        Call("Start_dataload");
+        Call("Action_database_load");
+        Set("area", "title"); Set("stage_id", 38); Set("stage_room", 1);
+        Call("Action_value_reset");
+        Set("control_stop", false); Set("event_run", false); Set("event_read", false);   // はじまりのメッセージは飛ばす
+    }
+
+    public void Dispose()
+    {
+        Environment.CurrentDirectory = home;
+        folder.Dispose();
+    }
+
+    object Call(string name, params object[] args) =>
+        typeof(Garden).GetMethods(Any).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(game, args);
+    T Get<T>(string name) => (T)typeof(Garden).GetField(name, Any).GetValue(game);
+    void Set(string name, object value) => typeof(Garden).GetField(name, Any).SetValue(game, value);
+    Objects Obj => Get<Objects>("obj");
+    int Player => Get<int>("current_player");
+
+    // キーを押したまま n フレーム進める（押しはじめのフレームだけ trigger）
+    void Step(int n, params int[] keys)
+    {
+        for (int f = 0; f < n; f++)
+        {
+            byte[] hit = Get<byte[]>("hitkey"), trigger = Get<byte[]>("trigger");
+            Array.Clear(hit); Array.Clear(trigger);
+            foreach (int k in keys) { hit[k] = 1; trigger[k] = held[k] == 0 ? (byte)1 : (byte)0; }
+            held = (byte[])hit.Clone();
+            Call("Action_object_general");
+            Call("Action_cammera");
+            Call("Action_hit_general");
+            Call("Action_effect_general");
+        }
+    }
+
+    int Find(int element, int id) => Enumerable.Range(0, 256).First(i => Obj.exist[i] && Obj.element[i] == element && Obj.id[i] == id);
+
+    [Fact]
+    public void Player_stands_on_the_floor_walks_to_a_wall_and_jumps_back_down()
+    {
+        Step(30);
+        Assert.True(Obj.land[Player]);
+        Assert.Equal(13 * 32 - 16, Obj.y[Player]);             // 足は床（14段目）の上
+
+        Obj.x[Player] = 12 * 32;                                 // ばねとブロック（14列目）のあいだ
+        Step(60, 205);                                           // 右
+        Assert.Equal(14 * 32 - 32, Obj.x[Player]);               // ブロックの手前で止まる
+        Assert.Equal(1, Obj.wallflag[Player]);                   // 右の壁
+
+        Step(1, 46);                                             // C でジャンプ
+        Step(10, 46);
+        Assert.False(Obj.land[Player]);
+        Assert.True(Obj.y[Player] < 13 * 32 - 16 - 64);
+        Step(60);
+        Assert.True(Obj.land[Player]);
+        Assert.Equal(13 * 32 - 16, Obj.y[Player]);
+    }
+
+    [Fact]
+    public void Enemy_turns_at_walls_and_touching_the_boss_costs_a_heart_with_invincible_frames()
+    {
+        Step(5);
+        int slime = Find(2, 1);
+        var seen = new HashSet<int>();
+        for (int f = 0; f < 200; f++)
+        {
+            Step(1);
+            seen.Add(Obj.direct[slime]);
+            Assert.InRange(Obj.x[slime], 15 * 32, 19 * 32);      // ブロックのあいだを行き来する
+        }
+        Assert.Equal(new[] { -1, 1 }, seen.Order());
+
+        Obj.x[Player] = 40 * 32;
+        Step(5);                                                 // カメラが近づくとボスが出る
+        int boss = Find(2, 8);
+        Assert.True(Get<bool>("boss_room"));
+        Assert.Equal(boss, Get<int>("boss_num"));
+
+        void Touch() { Obj.x[Player] = Obj.x[boss]; Obj.y[Player] = Obj.y[boss] - 16; Step(1); }
+        Touch();
+        Assert.Equal(3, Obj.hp[Player]);
+        Assert.Equal(1, Obj.hp[boss]);                           // ゲージが減る
+        for (int f = 0; f < 20; f++) Touch();                    // 無敵のあいだはふれても減らない
+        Assert.Equal(3, Obj.hp[Player]);
+        Assert.True(Obj.invinsible[Player]);
+        Step(15);
+        Assert.False(Obj.invinsible[Player]);                    // 30 フレームで無敵が切れる
+        Touch();
+        Assert.Equal(2, Obj.hp[Player]);
+        Assert.Equal(9, Obj.stat[boss]);                         // ボスはたおれる
+    }
+
+    [Fact]
+    public void Restart_refills_the_hearts_halves_the_money_and_forgets_the_copy_unless_remembered()
+    {
+        foreach (bool memory in new[] { false, true })
+        {
+            Obj.hp[Player] = 1;
+            Set("Money", 10);
+            Get<int[]>("replicate_id")[0] = 19;
+            Set("gimmick_memorie", memory);
+            Set("map_restart", true);
+            Set("fade_end", true);
+            Call("Action_restart");
+            for (int t = 0; t < 500 && (Get<bool>("loading") || Get<bool>("map_restart")); t++) Thread.Sleep(10);
+
+            Assert.Equal(Get<int>("Player_hp"), Obj.hp[Player]);
+            Assert.Equal(5, Get<int>("Money"));
+            Assert.Equal(memory ? 19 : -1, Get<int[]>("replicate_id")[0]);
+            Assert.Equal(13 * 32 - 16, Obj.y[Player]);           // スタート地点にもどる
+            Assert.Equal(4 * 32, Obj.x[Player]);
+        }
+    }
+}
