@@ -768,6 +768,7 @@ namespace Gardener
                     if (save.element[i] == "area")
                     {
                         area_cursor = Convert.ToInt16(save.text[i, 0]);
+                        area = area_name[area_cursor];
                     }
                     if (save.element[i] == "stagedat_1")
                     {
