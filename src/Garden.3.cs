@@ -846,6 +846,10 @@ namespace Gardener
                             }
                         }
                     }
+                    if (save.element[i] == "elsapa_clear")
+                    {
+                        elsapa_clear = Convert.ToInt16(Convert.ToBoolean(save.text[i, 0]));
+                    }
                     if (save.element[i] == "end")
                     {
                         break;
