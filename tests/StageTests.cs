@@ -10,12 +10,12 @@ namespace Gardener.Tests;
 public class StageTests
 {
     // スロット1をえらび、はじまりのメッセージを二つ送る
-    static readonly string[] NewGame = { "64", "C", "", "C", "150", "C", "80", "C", "100" };
+    internal static readonly string[] NewGame = { "64", "C", "", "C", "150", "C", "80", "C", "100" };
 
     static string[] Keys(params IEnumerable<string>[] parts) => parts.SelectMany(p => p).ToArray();
 
     // 右を押しつづけ、ときどきジャンプ（ブロックをこえる）
-    static IEnumerable<string> RunRight(int times, string extra = "") =>
+    internal static IEnumerable<string> RunRight(int times, string extra = "") =>
         Enumerable.Repeat(new[] { "8 RIGHT", "RIGHT " + extra, "RIGHT", "RIGHT " + extra, "RIGHT C", "8 RIGHT C" }, times).SelectMany(s => s);
 
     static int Count(string output, string text) => output.Split(text).Length - 1;
