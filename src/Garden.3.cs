@@ -768,6 +768,7 @@ namespace Gardener
                     if (save.element[i] == "area")
                     {
                         area_cursor = Convert.ToInt16(save.text[i, 0]);
+                        area = area_name[area_cursor];
                     }
                     if (save.element[i] == "stagedat_1")
                     {
@@ -844,6 +845,10 @@ namespace Gardener
                                 }
                             }
                         }
+                    }
+                    if (save.element[i] == "elsapa_clear")
+                    {
+                        elsapa_clear = Convert.ToInt16(Convert.ToBoolean(save.text[i, 0]));
                     }
                     if (save.element[i] == "end")
                     {
