@@ -45,7 +45,7 @@ namespace Gardener
         //敵の状態（Garden.2.csの命令と同じ番号）
         public enum sta : int
         {
-            wait = 0, walk = 1, dash = 2, fountain = 8
+            wait = Act_status.Act_wait, walk = Act_status.Act_walk, dash = Act_status.Act_run, fountain = Act_status.Act_dmg
         }
         public enum jump_mode : int
         {
@@ -72,9 +72,9 @@ namespace Gardener
         }
         public enum CharMode : int
         {
-            Goofoth = 2
+            Goofoth = Mode_dash
         }
-        //複製できるギミックのID
+        //複製できるギミックのID（Action_copyabilityの番号）
         public enum GimmickId : int
         {
             Heart_Fullcharge = 16, Fluville_Propeller = 17, Heart_Gouentou = 25, Heart_Dimensional_Toge = 28,
@@ -89,27 +89,27 @@ namespace Gardener
         //オブジェクトの要素（Obj_playerと同じ番号）
         public enum Elements : short
         {
-            PLAYER = 1, PLAYER_SHOT = 3
+            PLAYER = Obj_player, PLAYER_SHOT = Obj_effect
         }
         public enum ELEM : int
         {
-            LIGHT_ELEMENT = 1
+            LIGHT_ELEMENT = Obj_player
         }
         public enum Mw : int
         {
-            att_ica = 1
+            att_ica = Obj_player
         }
         public enum PLAYER_STAT : int
         {
-            DASH = 2
+            DASH = Act_status.Act_run
         }
         public enum Bounce : int
         {
-            OVER_ROAD = 2
+            OVER_ROAD = Mode_dash
         }
         public enum CharaID : int
         {
-            CHARA_AI = 0, CHARA_TAIL = 3, CHARA_MW = 5
+            CHARA_AI = Chara_num.elsapa, CHARA_TAIL = Chara_num.tail, CHARA_MW = Chara_num.milia
         }
         public enum DIRECT : int
         {
@@ -118,19 +118,20 @@ namespace Gardener
         //乗ったときに働くギミックのID
         public enum GIMMICKE : int
         {
-            NORMAL_HEART = 18, ICE_CUBE = 30, NORMAL_KEY = 40, SAVEPOINT = 50, F_MS_BEAM = 60
+            NORMAL_HEART = Gimmick.GimmickHeart, ICE_CUBE = Gimmick.ice_cube, NORMAL_KEY = Gimmick.key_b,
+            SAVEPOINT = Gimmick.savepoint, F_MS_BEAM = Gimmick.bearhand
         }
         public enum JEWEL : int
         {
-            NORMAL = 17, HARD = 28, EXTENTION = 41
+            NORMAL = Gimmick.toge_M, HARD = Gimmick.toge_W, EXTENTION = Gimmick.key_r
         }
         public enum DWARFS : int
         {
-            DWARF_NORMAL = 32
+            DWARF_NORMAL = Gimmick.uni
         }
         public enum WEAPON : int
         {
-            MAGIC_STICK = 47
+            MAGIC_STICK = Gimmick.Meteor
         }
 
         byte[] hitkey = new byte[object_max];
