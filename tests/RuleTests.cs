@@ -115,6 +115,20 @@ public class RuleTests : IDisposable
     }
 
     [Fact]
+    public void Knockback_from_a_hit_slows_to_a_stop_on_a_flat_floor()
+    {
+        Obj.x[Player] = 40 * 32;
+        Step(5);
+        int boss = Find(2, 8);
+        Obj.x[boss] = Obj.x[Player]; Obj.y[boss] = Obj.y[Player];
+        Step(1);                                                 // 床の上でふれて左へはじかれる
+        double hit = Obj.x[Player];
+        Step(40);
+        Assert.Equal(0, Obj.vx[Player]);
+        Assert.InRange(hit - Obj.x[Player], 32, 4 * 32);          // 床の上をすこしすべって止まる
+    }
+
+    [Fact]
     public void Restart_refills_the_hearts_halves_the_money_and_forgets_the_copy_unless_remembered()
     {
         foreach (bool memory in new[] { false, true })

@@ -5,7 +5,7 @@ namespace Gardener.Tests;
 
 /// <summary>
 /// 新しいゲーム（スロット1）からはじまりのステージ（title/stage_38/1）をキーで遊ぶ。
-/// ステージ：0 壁 | 1-2 穴 | 4 スタート | 7 ハコ | 11 ばね | 14 ブロック | 17 スライム | 20 ブロック | 28 ゴールのかぎ | 44 クラゲ（ボス）| 47 壁
+/// ステージ：0 壁 | 1-2 穴 | 3 トゲ | 4 スタート | 7 ハコ | 11 ばね | 14 ブロック | 17 スライム | 20 ブロック | 28 ゴールのかぎ | 44 クラゲ（ボス）| 47 壁
 /// </summary>
 public class StageTests
 {
@@ -61,8 +61,9 @@ public class StageTests
     {
         using var game = new GameRun();
         // ばねでスライムの囲いへとび、待つ：歩いてきたスライムにぶつかり、スライムはたおれる
-        // そのままボスのクラゲまで走り、二度ぶつかってたおす
-        string output = game.Play(Keys(NewGame, new[] { "80 RIGHT", "200" }, RunRight(30), new[] { "60", "C", "60" }));
+        // ブロックをこえて右の壁まで歩き、ボスのクラゲの下を行き来して二度ぶつかってたおす
+        string output = game.Play(Keys(NewGame, new[] { "80 RIGHT", "200" }, RunRight(3),
+            new[] { "300 RIGHT" }, Enumerable.Repeat(new[] { "40 LEFT", "60 RIGHT" }, 6).SelectMany(s => s), new[] { "60", "C", "60" }));
         int spring = output.IndexOf("sound: data/se/spring.wav");
         int beaten = output.IndexOf("sound: data/se/parn.wav");
         Assert.True(spring >= 0 && output.IndexOf("sound: data/se/damage_2.wav", spring) is int hurt && hurt > spring && beaten > hurt);
@@ -76,6 +77,19 @@ public class StageTests
         string output = game.Play(Keys(NewGame, new[] { "40 LEFT", "300" }));
         Assert.Contains("sound: data/se/fatal.wav", output);
         Assert.Contains("エルサパ | おちちゃった。もういちど！", output);
+    }
+
+    [Fact]
+    public void Hits_down_to_no_hearts_knock_the_player_out_and_restart_the_stage_with_hearts_refilled()
+    {
+        using var game = new GameRun();
+        // 穴の手前のトゲに立ちつづける：ハート 4 つぶん当たるとやられ、はじめから出直す。出直してもう一度
+        string output = game.Play(Keys(NewGame, new[] { "10 LEFT", "300", "C", "100", "10 LEFT", "300" }));
+        string[] runs = output.Split("sound: data/se/fatal.wav");
+        Assert.Equal(3, runs.Length);
+        Assert.Equal(4, Count(runs[0], "sound: data/se/damage_2.wav"));
+        Assert.Contains("エルサパ | おちちゃった。もういちど！", runs[1]);       // 出直したステージのはじまり
+        Assert.Equal(4, Count(runs[1], "sound: data/se/damage_2.wav"));       // ハートはもとの 4 つ
     }
 
     [Fact]

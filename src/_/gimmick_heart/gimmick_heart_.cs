@@ -626,6 +626,7 @@ namespace Gardener
 			if (obj.element[num] == 1)
 			{
 				obj.dmgcnt[num] = 1;
+				obj.flict[num] = true;	//ノックバックは摩擦で止まる
 				//もし死んでなかったら
 				if (obj.hp[num] >= 1)
 				{

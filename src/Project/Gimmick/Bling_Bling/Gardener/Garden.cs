@@ -699,7 +699,23 @@ namespace Gardener
                     Act_walkobserver(i);        // 着地と重力
                     if (obj.land[i]) { obj.vy[i] = 0; }     // 地面にいるときは速度リセット
                     Action_landeffect(i);
-                    if (obj.stat[i] == 8)       // ダメージでよろめく間は操作できない
+                    if (obj.stat[i] == 9)       // 体力が尽きたら止まり、落ちたときと同じく出直す
+                    {
+                        if (!dramatic_fall && !map_restart)
+                        {
+                            Action_se_player("fatal.wav");
+                            Action_se_player("beat.wav");
+                            obj.vx[i] = 0;
+                            obj.invinsible[i] = true;
+                            control_stop = true;
+                            tempheart_get = false;
+                            dramatic_fall = true;
+                            fall_cnt = 0;
+                            deth_count++;
+                            Action_deth_event();
+                        }
+                    }
+                    else if (obj.stat[i] == 8)       // ダメージでよろめく間は操作できない
                     {
                         Action_gimmick_damage(i);
                         Action_Frict(i);
