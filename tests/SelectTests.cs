@@ -8,6 +8,7 @@ namespace Gardener.Tests;
 /// はじまりのステージを一度クリアしてできたセーブ（スロット1）を共有し、各テストはタイトルからそのファイルをつづける
 /// （Title_loop：最初のステージがクリア済みならステージセレクトへ）。
 /// エリアマップ：体験版ではスプリングホッパーだけが開いている。ステージマップ：1 - 2 - 3 が一本の道（1 はクリア済み）。
+/// 1 - 2 の部屋 1：0 壁 | 1 ギミックハート（空中）| 3 スタート | 20 セーブポイント | 24-25 穴 | 38 とびら | 39 壁。部屋 2：2 到着点 | 18 ゴールのかぎ。
 /// </summary>
 public class SelectTests : IClassFixture<SelectTests.ClearedSave>
 {
@@ -31,6 +32,10 @@ public class SelectTests : IClassFixture<SelectTests.ClearedSave>
     static readonly string[] Opening = { "C", "100", "C", "20", "50 RIGHT", "UP", "100", "C", "120" };
     // エリアマップで A：町へ、右の店員まで歩いて決定で店をひらく
     static readonly string[] ToShop = { "A", "100", "40 RIGHT", "10", "C", "50" };
+
+    // ステージマップで 2 まで歩いて決定し、はじまりのメッセージを送る
+    static readonly string[] ToStage2 = { "RIGHT", "60", "C", "150", "C", "60" };
+    const string Room2 = "エルサパ | とびらのむこう。ゴールのかぎはすぐそこ！";
 
     const string AreaMap = " 拠点へ | x2000 | けってい／キャンセル";
 
@@ -143,5 +148,32 @@ public class SelectTests : IClassFixture<SelectTests.ClearedSave>
         Assert.Equal(4, output.Split("sound: data/se/coin.wav").Length - 1);
         Assert.Contains(Refused, after);
         Assert.DoesNotContain("coin.wav", after);
+    }
+
+    [Fact]
+    public void Heart_taken_on_the_way_through_the_gate_to_the_goal_is_saved_and_counted_on_the_file_screen()
+    {
+        using var game = Continued();
+        string output = game.Play(Keys(Continue, Opening, ToStage2, new[] {
+            "30 LEFT", "9 C", "60",                               // 左の壁の上のハートにとびつく
+            "255 RIGHT", "9 RIGHT C", "300 RIGHT", "UP", "150",   // 穴をとびこえ、右の壁のとびらで上
+            "C", "60", "200 RIGHT", "UP", "200", "C", "100",      // 部屋 2 の右の壁のかぎで上、リザルトから決定
+            "Z", "20", "LEFT", "", "C", "100" }));                // ファイルセレクトへもどる
+        InOrder(output, "sound: data/se/power_up.wav", Room2, "sound: data/bgm/soyokaze_select2.ogg",
+            "020100 | 000000 | 000000 | オプション");                  // クリア 2、ハート 1
+
+        string[] save = SaveLines(game);
+        Assert.Equal("1,0,2", save[Array.IndexOf(save, "<clear>") + 1]);
+        Assert.EndsWith(",True,True", save[Array.IndexOf(save, "<stagedat_1>") + 2]);     // 1 - 2 クリア、ハートあり
+    }
+
+    [Fact]
+    public void Fall_after_the_savepoint_restarts_there_within_reach_of_the_gate()
+    {
+        using var game = Continued();
+        string output = game.Play(Keys(Continue, Opening, ToStage2, new[] {
+            "300 RIGHT", "300", "C", "60",                        // セーブポイントをとおって穴へ落ち、出直す
+            "30 RIGHT", "9 RIGHT C", "200 RIGHT", "UP", "150" }));  // スタートからではとどかない近さ
+        InOrder(output, "sound: data/se/Savepoint.wav", "sound: data/se/fatal.wav", "sound: data/se/Savepoint.wav", Room2);
     }
 }
