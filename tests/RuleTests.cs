@@ -24,6 +24,11 @@ public class RuleTests : IDisposable
         Call("Start_dataload");
         Call("Action_database_load");
         Set("area", "title"); Set("stage_id", 38); Set("stage_room", 1);
+        Load();
+    }
+
+    void Load()
+    {
         Call("Action_value_reset");
         Set("control_stop", false); Set("event_run", false); Set("event_read", false);   // はじまりのメッセージは飛ばす
     }
@@ -126,6 +131,22 @@ public class RuleTests : IDisposable
         Step(40);
         Assert.Equal(0, Obj.vx[Player]);
         Assert.InRange(hit - Obj.x[Player], 32, 4 * 32);          // 床の上をすこしすべって止まる
+    }
+
+    [Fact]
+    public void Drake_lifts_off_after_a_double_jump_and_lands_back_into_walking()
+    {
+        Set("playchara_id", 6);                                  // キャラクターセレクトでドレイクをえらんだとき
+        Load();
+        Step(30);
+        Step(1, 46); Step(5); Step(1, 46); Step(5); Step(1, 46); // ジャンプ、空中ジャンプ、もう一度 C でとびたつ
+        Assert.Equal(1, Obj.mode[Player]);
+        Step(120);
+        Assert.True(Obj.land[Player]);
+        Assert.Equal(0, Obj.mode[Player]);                       // 着地して歩きにもどる
+        double x = Obj.x[Player];
+        Step(20, 205);
+        Assert.True(Obj.x[Player] > x);
     }
 
     [Fact]

@@ -1197,6 +1197,9 @@ namespace Gardener
                 case (int)CharaID.CHARA_TAIL:
                     Action_unique_fly1(num);
                     break;
+                case (int)Chara_num.drake:
+                    Action_unique_fly3(num);
+                    break;
             }
         }
     }
