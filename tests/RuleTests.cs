@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Text;
+using DxLibDLL;
 
 namespace Gardener.Tests;
 
@@ -60,6 +61,23 @@ public class RuleTests : IDisposable
             Call("Action_hit_general");
             Call("Action_effect_general");
         }
+    }
+
+    // Gerden.Main と同じく設定をつくり、同じループで台本のキーを一行一フレームで流し、出力を返す
+    string Play(params string[] script)
+    {
+        TextReader keys = Console.In; TextWriter screen = Console.Out;
+        var output = new StringWriter();
+        Console.SetIn(new StringReader(string.Join("\n", script) + "\n"));
+        Console.SetOut(output);
+        try
+        {
+            game.Config_make();
+            DX.DxLib_Init();
+            while (DX.ProcessMessage() == 0) { DX.ScreenFlip(); game.Mainloop(); }
+        }
+        finally { Console.SetIn(keys); Console.SetOut(screen); }
+        return output.ToString();
     }
 
     int Find(int element, int id) => Enumerable.Range(0, 256).First(i => Obj.exist[i] && Obj.element[i] == element && Obj.id[i] == id);
@@ -147,6 +165,39 @@ public class RuleTests : IDisposable
         double x = Obj.x[Player];
         Step(20, 205);
         Assert.True(Obj.x[Player] > x);
+    }
+
+    [Fact]
+    public void Dolce_crafts_a_known_recipe_from_enough_materials_and_is_refused_with_too_few()
+    {
+        Set("playchara_id", 1);                                  // キャラクターセレクトでドルチェをえらんだとき
+        Load();
+        Call("Action_recipe_add", (short)0);                     // ステージの recipe_add 0：レシピ 1 はしろい素材 2 つでハコ
+        int[] have = Get<material>("mat").material_num;
+        int Boxes() => Enumerable.Range(0, 256).Count(i => Obj.exist[i] && Obj.element[i] == 4 && Obj.id[i] == 19);
+        Step(30);
+        int boxes = Boxes();
+        have[2] = 2;
+        Step(1, 30); Step(1); Step(1, 46); Step(5);              // A でクラフト、C でつくる
+        Assert.Equal(boxes + 1, Boxes());
+        Assert.Equal(0, have[2]);
+        Step(1, 30); Step(1); Step(1, 46); Step(5);              // 素材がたりない
+        Assert.Equal(boxes + 1, Boxes());
+        Assert.True(Obj.crafting[Player]);
+    }
+
+    [Fact]
+    public void Dolce_chosen_on_the_character_select_opens_her_own_stage_map_and_decide_plays_her_stage()
+    {
+        Set("scene", (short)6); Set("initialize", false);          // elsapa_clear のファイルだけが開くキャラクターセレクト
+        string output = Play("60", "RIGHT", "20", "C", "150");    // となりのドルチェをえらんで決定
+        Assert.Contains("sound: data/bgm/Dolce_s_SweetsLand.ogg", output);
+        Assert.Contains("9 - 1  | けってい／キャンセル", output);
+        Assert.Equal(14, Get<int>("mappos_x")); // Worldmap_D のステージ 1 の場所に立つ
+        Assert.Equal(8, Get<int>("mappos_y"));
+
+        output = Play("C", "200");
+        Assert.Contains("ドルチェ | しろい素材を2つあつめて、Aでハコをつくろう。", output);   // Worldmap_D/stage_0 のはじまり
     }
 
     [Fact]
