@@ -534,7 +534,7 @@ namespace Gardener
                     }
                 }
                 if (1 <= obj.move_count[num] && obj.move_count[num] <= 32
-                    && obj.move_count[num] % 2 == 0)
+                    && obj.move_count[num] % 2 == 0 && obj.child_ef[num, 0] >= 0)
                 {
                     if (hitkey[200] == 1)
                     {
