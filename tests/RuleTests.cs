@@ -15,6 +15,7 @@ public class RuleTests : IDisposable
     readonly Garden game;
     readonly string home = Environment.CurrentDirectory;
     byte[] held = new byte[256];
+    Action frame = () => { };
 
     public RuleTests()
     {
@@ -56,6 +57,7 @@ public class RuleTests : IDisposable
             Array.Clear(hit); Array.Clear(trigger);
             foreach (int k in keys) { hit[k] = 1; trigger[k] = held[k] == 0 ? (byte)1 : (byte)0; }
             held = (byte[])hit.Clone();
+            Call("Action_chara_animation", Player);               // 技の時間（move_count）をすすめる
             Call("Action_object_general");
             Call("Action_cammera");
             Call("Action_hit_general");
@@ -74,7 +76,7 @@ public class RuleTests : IDisposable
         {
             game.Config_make();
             DX.DxLib_Init();
-            while (DX.ProcessMessage() == 0) { DX.ScreenFlip(); game.Mainloop(); }
+            while (DX.ProcessMessage() == 0) { DX.ScreenFlip(); game.Mainloop(); frame(); }
         }
         finally { Console.SetIn(keys); Console.SetOut(screen); }
         return output.ToString();
@@ -220,5 +222,81 @@ public class RuleTests : IDisposable
             Assert.Equal(13 * 32 - 16, Obj.y[Player]);           // スタート地点にもどる
             Assert.Equal(4 * 32, Obj.x[Player]);
         }
+    }
+
+    [Fact]
+    public void Each_character_chosen_on_the_character_select_plays_her_stage_with_its_message_hud_pause_and_a_timed_move()
+    {
+        for (int chosen = 0; chosen < 8; chosen++)
+        {
+            Set("scene", (short)6); Set("initialize", false);      // elsapa_clear のファイルだけが開くキャラクターセレクト
+            var stats = new List<int>();
+            frame = () => { if (Get<short>("scene") == 1 && !Get<bool>("loading")) stats.Add(Obj.stat[Player]); };
+            var keys = new List<string> { "60" };
+            for (int i = 0; i < chosen; i++) keys.AddRange(new[] { "RIGHT", "5" });
+            keys.AddRange(new[] { "C", "100" });                   // 決定してステージセレクトへ
+            if (chosen != 1) keys.AddRange(new[] { "C", "100" });  // エリアマップからステージマップへ（ドルチェは自分のステージマップから）
+            keys.AddRange(new[] { "C", "200", "C", "100",         // ステージ 1 のはじまりのメッセージを送る
+                                  "S", "30", "Z", "30",           // ポーズメニューをひらいてつづける
+                                  "UP Z", "60" });                // 上+Z の技
+            string output = Play(keys.ToArray());
+
+            Assert.Equal(chosen, Obj.id[Player]);
+            int at = output.IndexOf(chosen == 1 ? "ドルチェ | しろい素材を2つあつめて、Aでハコをつくろう。" : "エルサパ | はじまりのみち。ばねとハコをためそう。");
+            at = output.IndexOf("つづける | やめる", Math.Max(at, 0));
+            Assert.True(at > 0 && output.IndexOf(": x0\n", at) > at, chosen + ": message, pause menu, HUD");
+            bool moves = chosen != 1 && chosen != 2;               // ドルチェは素材なしでは、ライオンは技をもたない
+            Assert.Equal(moves, stats.Any(s => s >= 46));
+            Assert.Contains(Obj.stat[Player], new[] { 0, 1 });     // 技がおわって立つか歩く
+            Assert.True(Obj.gravity[Player]);
+        }
+    }
+
+    [Fact]
+    public void Tails_boomerang_steered_up_after_it_hits_a_block_ends_the_move()
+    {
+        Set("playchara_id", 3);                                  // キャラクターセレクトでテイルをえらんだとき
+        Load();
+        Step(30);
+        Obj.x[Player] = 12 * 32;
+        Step(20, 205);                                           // ブロック（14列目）の手前で右を向く
+        Step(1, 44);                                             // Z でブーメラン
+        Step(40, 200);                                           // ブロックに当たって消えたあとも上でうごかす
+        Assert.Equal(0, Obj.stat[Player]);
+    }
+
+    [Fact]
+    public void Dolces_magnet_hammer_and_feather_from_her_stage_start_her_moves_and_without_them_z_starts_none()
+    {
+        Set("playchara_id", 1);                                  // キャラクターセレクトでドルチェをえらんだとき
+        Set("area", "Worldmap_D"); Set("stage_id", 0); Set("stage_room", 1);
+        Load();
+        int[] have = Get<material>("mat").material_num;
+        int Press(params int[] keys) { Step(1, keys); int stat = Obj.stat[Player]; Step(60); return stat; }
+        Step(30);
+        Assert.Equal(0, Press(44));                              // 素材なし：Z も上+Z も下+Z も技にならない
+        Assert.Equal(0, Press(200, 44));
+        Assert.Equal(0, Press(208, 44));
+
+        Step(200, 205);                                          // 右の壁まで歩いて磁石、ハンマー、羽根をひろう
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { have[5], have[7], have[10] });
+        Assert.Equal(48, Press(44));                             // 磁石：Z で heavy_kick
+        Assert.Equal(47, Press(200, 44));                        //       上+Z で cool_dash
+        Assert.Equal(51, Press(208, 44));                        // ハンマー：下+Z で dolce_huge_ham
+        Assert.Equal(50, Press(203, 44));                        //          横+Z で dolce_dash_ham
+        Step(1, 46); Step(25);                                   // 羽根：ジャンプして落ちはじめてから C で空中ジャンプ
+        Assert.Equal(4, Press(46));
+    }
+
+    [Fact]
+    public void Back_to_town_from_dolces_stage_map_stands_the_player_in_town_room_1()
+    {
+        Set("scene", (short)6); Set("initialize", false);          // elsapa_clear のファイルだけが開くキャラクターセレクト
+        string output = Play("60", "RIGHT", "20", "C", "150", "A", "200");   // ドルチェのステージマップで A：町にもどる
+        Assert.Equal("town", Get<string>("area"));
+        Assert.Equal(1, Get<int>("stage_room"));
+        Assert.True(Obj.land[Player]);
+        Assert.Equal(13 * 32 - 16, Obj.y[Player]);               // 床の上に立つ
+        Assert.DoesNotContain("fatal.wav", output);
     }
 }
