@@ -1,5 +1,6 @@
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using DxLibDLL;
 
 namespace Gardener.Tests;
@@ -227,7 +228,7 @@ public class RuleTests : IDisposable
     [Fact]
     public void Each_character_chosen_on_the_character_select_plays_her_stage_with_its_message_hud_pause_and_a_timed_move()
     {
-        for (int chosen = 0; chosen < 8; chosen++)
+        foreach (int chosen in new[] { 0, 2, 3, 4, 5, 6, 7, 1 })   // ドルチェのあとのステージセレクトは彼女のステージマップのままなので最後に
         {
             Set("scene", (short)6); Set("initialize", false);      // elsapa_clear のファイルだけが開くキャラクターセレクト
             var stats = new List<int>();
@@ -242,9 +243,10 @@ public class RuleTests : IDisposable
             string output = Play(keys.ToArray());
 
             Assert.Equal(chosen, Obj.id[Player]);
-            int at = output.IndexOf(chosen == 1 ? "ドルチェ | しろい素材を2つあつめて、Aでハコをつくろう。" : "エルサパ | はじまりのみち。ばねとハコをためそう。");
-            at = output.IndexOf("つづける | やめる", Math.Max(at, 0));
-            Assert.True(at > 0 && output.IndexOf(": x0\n", at) > at, chosen + ": message, pause menu, HUD");
+            // はじまりのメッセージ（エルサパのファイルでははじめにエリアのオープニング、ほかはステージ 1）
+            var message = Regex.Match(output, "x0 \\| (エルサパ|ドルチェ) \\| ");
+            int pause = output.IndexOf("つづける | やめる", message.Index + 1);
+            Assert.True(message.Success && pause > message.Index && output.IndexOf(": x0\n", pause) > pause, chosen + ": message, pause menu, HUD");
             bool moves = chosen != 1 && chosen != 2;               // ドルチェは素材なしでは、ライオンは技をもたない
             Assert.Equal(moves, stats.Any(s => s >= 46));
             Assert.Contains(Obj.stat[Player], new[] { 0, 1 });     // 技がおわって立つか歩く
