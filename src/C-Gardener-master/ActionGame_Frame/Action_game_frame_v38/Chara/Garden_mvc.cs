@@ -237,6 +237,10 @@ namespace Gardener
 				obj.hp[num] = 20;
 				obj.order_line[num] = 9;
 				obj.Final_attack[num] = true;
+
+				wind_set = false;
+				obj.wait_cnt[num] = 0;
+				Action_block_conducter(13, 5);
 			}
 
 			for (blend = 0; blend < 2; blend++)
