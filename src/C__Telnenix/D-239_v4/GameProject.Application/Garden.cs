@@ -891,7 +891,7 @@ namespace Gardener
                     if (calcvec != 0)
                     {
                         calceftime = Math.Abs((int)(ef_data.div_x[t] / calcvec));
-                        if (ef.flame[num] % calceftime == 1)
+                        if (calceftime != 0 && ef.flame[num] % calceftime == 1)
                         {
                             eff = Action_effect_appear(0, ef.bullet_efname[num], 0, ef.x[num], ef.y[num], 1, angle, 0, 0, -1);
                             ef.blender[eff] = 1;
@@ -910,8 +910,8 @@ namespace Gardener
                     //呼び出し物体を起動
                     calcvec = Math.Sqrt(ef.vx[num] * ef.vx[num] + ef.vy[num] * ef.vy[num]);
                     angle = Math.Atan2(ef.vy[num], ef.vx[num]);
-                    calceftime = Math.Abs((int)(width / calcvec));
-                    if (ef.flame[num] % calceftime == 1)
+                    calceftime = calcvec != 0 ? Math.Abs((int)(width / calcvec)) : 0;
+                    if (calceftime != 0 && ef.flame[num] % calceftime == 1)
                     {
                         oid = Action_gimmick_set(t, ef.x[num], ef.y[num], width, height);
                         obj.function[oid] = true;
