@@ -737,7 +737,7 @@ namespace Gardener {
 				//プロジェクター
 				if(obj.move_count[num] == 6){
 					obj.child_ef[num,1] = Action_objef_appear(replicate_id[repslot],num,0,
-									ef.x[obj.child_ef[num,0]] * obj.direct[num], ef.y[obj.child_ef[num,0]],  0,0,
+									ef.x[obj.child_ef[num,0]], ef.y[obj.child_ef[num,0]],  0,0,
 									obj.direct[num],20);
 					if(obj.child_ef[num,0]!=-1){
 						Action_effect_dispose(obj.child_ef[num,0]);
