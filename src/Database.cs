@@ -66,7 +66,7 @@ namespace Gardener
             string divide_ex;
             StringBuilder buffer = new StringBuilder(65535);
             string file_name = File_txt;
-            string[,] database = new string[256, 256];
+            string[,] database;
 
             file = DX.FileRead_open(file_name);
             long filedata = DX.FileRead_size(file_name);
@@ -74,10 +74,15 @@ namespace Gardener
             while (DX.FileRead_eof(file) == 0)
             {
                 DX.FileRead_gets(buffer, 1024, file);
+                if (j == rows.Length)
+                {
+                    Array.Resize(ref rows, rows.Length * 2);
+                }
                 rows[j] = buffer.ToString();
                 j++;
             }
             DX.FileRead_close(file);
+            database = new string[Math.Max(256, j), 256];
 
             int k1 = 0;
             for (i = 0; i < j; i++)
@@ -98,6 +103,7 @@ namespace Gardener
                 {
                     divide_state = rows[i].Trim();
                     divide_ex = null;
+                    divide = new string[0];
                 }
                 if (divide_state != "" && divide_state.IndexOf("//") < 0) 
                 {
