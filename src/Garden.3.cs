@@ -270,7 +270,7 @@ namespace Gardener
                             false, false, false };
         int[] craft_obj = new int[16];
         bool[] recipe = new bool[16] {false, false, false, false, false, false, false, false, false, false, false, false, false, false, false, false};
-        int[] recipe_table = new int[8];
+        int[] recipe_table = new int[16];
 
         string[] chara_name = new string[] {"elsapa", "dolce", "lion", "tail", "valletta", "milia", "drake", "kurousa_nd", "kurousa_ea"};
 
