@@ -481,7 +481,7 @@ namespace Gardener
                                 {
                                     if (map_collision[nx, ny - 1] != 29)
                                     {
-                                        stage_chip[wall_num - 1, nx, ny - 1] = 0;
+                                        stage_chip[wall_num, nx, ny - 1] = 0;
                                     }
                                 }
 
@@ -491,9 +491,9 @@ namespace Gardener
                             {
                                 if (ny - 1 > 0)
                                 {
-                                    if (map_collision[x, y - 1] != 28)
+                                    if (map_collision[nx, ny - 1] != 28)
                                     {
-                                        stage_chip[wall_num - 1, nx, ny - 1] = (Int16)(stage_chip[wall_num, nx, ny] +
+                                        stage_chip[wall_num, nx, ny - 1] = (Int16)(stage_chip[wall_num, nx, ny] +
                                                                                        1);
                                     }
                                 }
