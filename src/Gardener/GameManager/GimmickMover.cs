@@ -158,7 +158,7 @@ namespace Gardener
                                                    64.0, 64.0, midx);
                     hit.el_vx[hit_id] = 1.0 * (double)obj.direct[num];
                     hit.el_vy[hit_id] = -5.0;
-                    hit.power[obj.s_hit_id[num]] = 2;
+                    hit.power[hit_id] = 2;
                     Action_se_player("slash_2.wav");
                     obj.vx[num] = 8.0 * (double)obj.direct[num];
                 }
@@ -226,7 +226,7 @@ namespace Gardener
 
                     hit.el_vx[hit_id] = 8.0 * (double)obj.direct[num];
                     hit.el_vy[hit_id] = -5.0;
-                    hit.power[obj.s_hit_id[num]] = 2;
+                    hit.power[hit_id] = 2;
                     Action_se_player("slash_2.wav");
                     obj.vx[num] = 4.0 * (double)obj.direct[num];
                 }
@@ -298,7 +298,7 @@ namespace Gardener
                                                    48.0, 128.0, 18);
                     hit.el_vx[hit_id] = 10.0 * (double)obj.direct[num];
                     hit.el_vy[hit_id] = -10.0;
-                    hit.power[obj.s_hit_id[num]] = 3;
+                    hit.power[hit_id] = 3;
 
                 }
 
@@ -994,7 +994,7 @@ namespace Gardener
 
                     Action_se_player("swing.wav");
 
-                    Action_hit_appear(obj.element[num], num, obj.element[num],
+                    obj.s_hit_id[num] = Action_hit_appear(obj.element[num], num, obj.element[num],
                                       0.0, 0.0, 40.0, 40.0, 20);
                     obj.invinsible[num] = true;
                     obj.inv_count[num] = 1;
