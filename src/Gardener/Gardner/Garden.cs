@@ -388,6 +388,10 @@ namespace Gardener
                 }
                 anyst_followid[_num] = (short)_follow;
             }
+            else
+            {
+                anyst_follow[_num] = false;
+            }
 
             return;
         }
@@ -786,7 +790,7 @@ namespace Gardener
                 {
                     //透明度を規定値に調整し、透明度変化許可をオフにする;
                     obj.blend_pal[num] = 0;
-                    obj.pal_inclese[num] = false;
+                    obj.pal_decrece[num] = false;
                 }
             }
 
