@@ -196,14 +196,23 @@ namespace Gardener
 			XmlTextReader reader = new XmlTextReader(ms);
 			reader.XmlResolver = null;
 
+			//ノードの数を数える
+			int node_max = 0;
+			XmlTextReader counter = new XmlTextReader(new System.IO.MemoryStream(ms.ToArray()));
+			counter.XmlResolver = null;
+			while (counter.Read())
+			{
+				node_max++;
+			}
+
 			//ノードの種類と値をコンソールに表示
-			string[] value = new string[database_max];
-			string[] typeStr = new string[512];
-			string[] nameStr = new string[512];
-			string[,] elName = new string[database_max, database_max];
-			string[,] elStr = new string[database_max, database_max];
-			bool[] isEmpty = new bool[database_max];
-			int[] atNum = new int[database_max];
+			string[] value = new string[node_max];
+			string[] typeStr = new string[node_max];
+			string[] nameStr = new string[node_max];
+			string[,] elName = new string[node_max, database_max];
+			string[,] elStr = new string[node_max, database_max];
+			bool[] isEmpty = new bool[node_max];
+			int[] atNum = new int[node_max];
 			int noNum = 0; //ノード番号
 			int atRNum = 0; //属性番号
 			int tileNum; //タイルを上手く出力できなかったため
@@ -312,9 +321,9 @@ namespace Gardener
 
 			String[] _tile = new string[database_max];
 			atRNum = 0;
-			_enemy_fID = 0;
-			_gimmick_fID = 0;
-			_material_fID = 0;
+			_enemy_fID = -1;
+			_gimmick_fID = -1;
+			_material_fID = -1;
 			_tileset = 0;
 			eneID = 1;
 			matID = 0;
@@ -582,13 +591,13 @@ namespace Gardener
 									continue;
 								}
 								//エネミーの場合
-								if (tile_firstgid[_enemy_fID] <= tileNum && tileNum <= tile_firstgid[_enemy_fID] + tile_count[_enemy_fID] - 1)
+								if (_enemy_fID >= 0 && tile_firstgid[_enemy_fID] <= tileNum && tileNum <= tile_firstgid[_enemy_fID] + tile_count[_enemy_fID] - 1)
 								{
 									stage_enemy[l, n] = tileNum - tile_firstgid[_enemy_fID] + 1;
 									stage_eneid[l, n] = eneID;
 									eneID++;
 								}
-								else if (tile_firstgid[_gimmick_fID] <= tileNum && tileNum <= tile_firstgid[_gimmick_fID] + tile_count[_gimmick_fID] - 1)
+								else if (_gimmick_fID >= 0 && tile_firstgid[_gimmick_fID] <= tileNum && tileNum <= tile_firstgid[_gimmick_fID] + tile_count[_gimmick_fID] - 1)
 								{
 									if (tileNum - tile_firstgid[_gimmick_fID] + 1 == 39)
 									{
@@ -608,7 +617,7 @@ namespace Gardener
 									}
 
 								}
-								else if (tile_firstgid[_material_fID] <= tileNum && tileNum <= tile_firstgid[_material_fID] + tile_count[_material_fID] - 1)
+								else if (_material_fID >= 0 && tile_firstgid[_material_fID] <= tileNum && tileNum <= tile_firstgid[_material_fID] + tile_count[_material_fID] - 1)
 								{
 									stage_material[l, n] = tileNum - tile_firstgid[_material_fID] + 1;
 									stage_matid[l, n] = matID;
