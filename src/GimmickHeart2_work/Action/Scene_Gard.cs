@@ -93,7 +93,7 @@ namespace Gardener
                         else if(obj.invinsible[num] && obj.dmg_count[num] == 0)   //あんていのおまもり
                         {
                             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ADD, gimmick_max);
-                            DX.DrawRotaGraph(draw_x, draw_y, 1, 0, pl_data.handle[a, divide_graf], 1, s);
+                            DX.DrawRotaGraph(draw_x, draw_y, 1, 0, r, 1, s);
                             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                         }
                     }
