@@ -4,7 +4,6 @@ namespace Gardener
 {
     class Grafics
     {
-        private static readonly int[] array = new int[256];
         private static readonly int[,] array2 = new int[256, 256];
 
         /// <summary>
@@ -12,6 +11,7 @@ namespace Gardener
         /// </summary>
         public static int[] Load_grafics(string[] File_array,string Folder_name)
         {
+            int[] array = new int[256];
             string[] _file = new string[256];
 
             for (int i = 0; File_array[i] != null; i++)
