@@ -655,7 +655,7 @@ namespace Gardener
                 if (obj.child_ef[num, 0] != (-1) && obj.move_count[num] >= 2 && ef.exist[obj.child_ef[num, 0]])
                 {
                     int before_eff_id = obj.child_ef[num, 0];
-                    eff_id = this.Action_effect_appear(num, "wave.png", 0, ef.x[before_eff_id] - Max_speed * ef.direct[num], ef.y[before_eff_id] - Max_speed, 0, 0, ef.direct[num]);
+                    eff_id = this.Action_effect_appear(num, "wave.png", 0, ef.x[before_eff_id] - Max_speed * ef.direct[before_eff_id], ef.y[before_eff_id] - Max_speed, 0, 0, ef.direct[before_eff_id]);
                     ef.blender[eff_id] = 1;
                     ef.blend_pal[eff_id] = 192;
                     int hit_id = this.Action_hit_appear(obj.element[num], eff_id, 3, 0, 0, 64, 32, 12);
@@ -703,6 +703,7 @@ namespace Gardener
                 if (obj.move_count[num] == 7)
                 {
                     eff_id = this.Action_effect_appear(num, "slash_4.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
+                    obj.child_ef[num, 1] = eff_id;
                     ef.follow[eff_id] = true;
                     ef.follow_x[eff_id] = 0;
                     ef.follow_y[eff_id] = 0;
@@ -713,7 +714,7 @@ namespace Gardener
                 if (obj.move_count[num] == 10)
                 {
                     int radius = 8 * 2;
-                    int hit_id = this.Action_hit_appear(obj.element[num], eff_id, 3, 0, 0, radius * 8, radius * 6, radius);
+                    int hit_id = this.Action_hit_appear(obj.element[num], obj.child_ef[num, 1], 3, 0, 0, radius * 8, radius * 6, radius);
                     hit.el_vx[hit_id] = 10 * obj.direct[num];
                     hit.el_vy[hit_id] = -5;
                     hit.power[hit_id] = 4;
