@@ -339,8 +339,7 @@ namespace Gardener
                 obj.stat[num] = 49;
                 obj.move_count[num] = 0;
             }
-
-            if (hitkey[203] == 0 && hitkey[205] == 0 && hitkey[200] == 0 && hitkey[208] == 0)
+            else if (hitkey[203] == 0 && hitkey[205] == 0 && hitkey[200] == 0 && hitkey[208] == 0)
             {
                 obj.stat[num] = 0;
                 obj.move_count[num] = 0;
