@@ -286,7 +286,7 @@ namespace Gardener {
                                                 vy = vx * sign;
                                             }
                                         } 
-                                        if (chip == Fontsize) {
+                                        if (chip == 24) {
                                             double originX = (hit_x - 1) * 32.0 + 16;
                                             double originY = (hit_y - 1) * 32.0 + 16 - coly / 2.0;
                                             double x_len = x - originX;
