@@ -42,6 +42,7 @@ namespace Gardener
 						message_count = 0;
 						message_str = ev_data.param[k, 0];
 						mesname_length = message_str.IndexOf("\\n", 0);
+						if (mesname_length < 0) { mesname_length = 0; }
 						letter_length = message_str.Length - mesname_length;
 						mes_name = message_str.Substring(0, mesname_length);
 						mes_letter = message_str.Substring(mesname_length, letter_length);
