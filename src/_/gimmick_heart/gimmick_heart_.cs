@@ -274,7 +274,7 @@ namespace Gardener
 								if (check_max != 0)
 								{
 									dist_x += hit_vx / check_max;
-									dist_y += hit_vx / check_max;
+									dist_y += hit_vy / check_max;
 								}
 								if (dist_x <= cl_x && dist_y <= cl_y)
 								{
