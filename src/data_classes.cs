@@ -61,7 +61,7 @@ namespace Gardener
 				col_y[i - 1] = Convert.ToInt32(strings[i, 6]);
 			}
 
-			fase_handle = Grafics.Load_grafics(fase_name, "character/", div_x, div_y, center_x, center_y);
+			fase_handle = Grafics.Load_grafics(fase_name, "character/", fdiv_x, fdiv_y, fcenter_x, fcenter_y);
 
 			string[] emote_file = new string[] { "dolce.png", "elsapa.png", "lion.png", "kurousa.png", "kurousaEA.png",null };
 			emote_handle = Grafics.Load_grafics(emote_file, "fase/", 96, 96, 48, 48);
