@@ -436,7 +436,7 @@ namespace Gardener
 
                 //徒手にて行われ得る攻撃エフェクト
                 C_write("take_id = [" + obj.take_id[num] + "]\n");
-                Action_hit_appear(
+                obj.s_hit_id[num] = Action_hit_appear(
                     obj.element[num], obj.take_id[num],
                     (int)temp_hit_tbl.fromstan, 0, 0, obj.col_x[obj.take_id[num]], obj.col_y[obj.take_id[num]], 25
                     );
