@@ -187,6 +187,8 @@ public class RuleTests : IDisposable
         Step(1, 30); Step(1); Step(1, 46); Step(5);              // 素材がたりない
         Assert.Equal(boxes + 1, Boxes());
         Assert.True(Obj.crafting[Player]);
+        for (short n = 1; n < 9; n++) Call("Action_recipe_add", n);   // recipe_add で 9 つめのレシピまで
+        Assert.Equal(9, Get<short>("recipe_num"));
     }
 
     [Fact]
@@ -201,6 +203,20 @@ public class RuleTests : IDisposable
 
         output = Play("C", "200");
         Assert.Contains("ドルチェ | しろい素材を2つあつめて、Aでハコをつくろう。", output);   // Worldmap_D/stage_0 のはじまり
+    }
+
+    [Fact]
+    public void A_map_with_many_objects_and_no_material_tileset_keeps_its_floor()
+    {
+        string map = Path.Combine("data", "stage", "title", "stage_38", "1.tmx");
+        string tmx = Regex.Replace(File.ReadAllText(map), " <tileset firstgid=\"97\" name=\"material\".*?</tileset>\n", "", RegexOptions.Singleline);   // 素材のないステージ
+        string objects = string.Concat(Enumerable.Range(1, 100).Select(i =>
+            $"  <object id=\"{i}\" x=\"0\" y=\"0\">\n   <properties>\n    <property name=\"memo\" value=\"{i}\"/>\n   </properties>\n  </object>\n"));
+        File.WriteAllText(map, tmx.Replace("</map>", " <objectgroup id=\"2\" name=\"memo\">\n" + objects + " </objectgroup>\n</map>"));
+        Load();
+        Step(30);
+        Assert.True(Obj.land[Player]);
+        Assert.Equal(13 * 32 - 16, Obj.y[Player]);             // 床のチップは素材にならない
     }
 
     [Fact]

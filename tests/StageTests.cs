@@ -28,6 +28,11 @@ public class StageTests
         Assert.Contains("x0 | エルサパ | ここがはじまりのみち！ゴールのかぎまですすもう。", output);
         Assert.Contains("x0 | エルサパ | ハコはZでもてるよ。Aのハートの矢でコピーもできるよ。", output);
         Assert.EndsWith("x0", output.Split('\n').Last(l => l.StartsWith("frame ")).TrimEnd());
+
+        using var narrated = new GameRun();                       // コメントの多いながい台本と、話し手のいないナレーション
+        File.WriteAllLines(Path.Combine(narrated.Folder, "data", "stage", "title", "stage_38", "1_start.txt"),
+            Enumerable.Repeat("// はじまりのみち", 300).Append("mes ここはしずかなもり。").Append("mes_dispose").Append("end"));
+        Assert.Contains("x0 | ここはしずかなもり。", narrated.Play(NewGame));
     }
 
     [Fact]
