@@ -63,7 +63,7 @@ public class SelectTests : IClassFixture<SelectTests.ClearedSave>
         return at;
     }
 
-    // Garden.3.cs の Decrypt と同じ：AES-128-CBC、鍵はパスワードの先頭 16 バイト、IV はファイルの先頭
+    // Garden.System.cs の Decrypt と同じ：AES-128-CBC、鍵はパスワードの先頭 16 バイト、IV はファイルの先頭
     static string[] SaveLines(GameRun game)
     {
         byte[] save = File.ReadAllBytes(Path.Combine(game.Folder, "save_0.sav"));

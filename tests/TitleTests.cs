@@ -50,7 +50,7 @@ public class TitleTests
         Assert.Contains("000000 | 000000 | 000000 | オプション", output);  // 三つのスロットとカウンター
         Assert.Equal("", LastFrame(output));
 
-        // Garden.3.cs の Decrypt と同じ：AES-128-CBC、鍵はパスワードの先頭 16 バイト、IV はファイルの先頭
+        // Garden.System.cs の Decrypt と同じ：AES-128-CBC、鍵はパスワードの先頭 16 バイト、IV はファイルの先頭
         byte[] save = File.ReadAllBytes(Path.Combine(game.Folder, "save_0.sav"));
         using var aes = Aes.Create();
         aes.Key = Encoding.UTF8.GetBytes("SAVE_KEY_PLACEHOLDER")[..16];
