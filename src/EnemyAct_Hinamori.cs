@@ -1014,9 +1014,9 @@ namespace Gardener
                             num_list[buf7] = 0;
 
                             buf4 = 0;
-                            for (int qqq = 0; qqq < num_list.Length; qqq++) {
-                                if (num_list[qqq] != 0) {
-                                    num_list[buf4] = num_list[qqq];
+                            for (int read = 0; read < num_list.Length; read++) {
+                                if (num_list[read] != 0) {
+                                    num_list[buf4] = num_list[read];
                                     buf4++;
                                 }
                             }

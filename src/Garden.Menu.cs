@@ -866,13 +866,13 @@ namespace Gardener
 		private bool Extrastage_unlocked()	
 		{
 			bool itunl = true;
-			for (int ez = stage_ini[(int)area_cursor];;ez++)
+			for (int stage = stage_ini[(int)area_cursor];;stage++)
 			{
-				if (st_data.stage_numname[ez] != null)
+				if (st_data.stage_numname[stage] != null)
 				{
 					break;
 				}
-				if (gimmick_heart[ez] == false)
+				if (gimmick_heart[stage] == false)
 				{
 					itunl=false;
 					break;
@@ -973,7 +973,7 @@ namespace Gardener
 			DX.DrawRotaGraph(money_x, money_y, 1, (0), mt_data.handle[1,0], 1);
 			int spx = 6 - System.Convert.ToString(GenMoney).Length;
 			string wk = "";
-			for (int zk = 0; zk < spx; zk++)
+			for (int pad = 0; pad < spx; pad++)
 			{
 				wk += " ";
 			}

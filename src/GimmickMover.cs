@@ -872,11 +872,11 @@ namespace Gardener
                     obj.x[num] = ef.x[eff_id] + gomi * Math.Cos(rad);
                     obj.y[num] = ef.y[eff_id] + gomi * Math.Sin(rad) + 16.0;
 
-                    for (int hoo = 1; hoo < 4; hoo++)
+                    for (int ring = 1; ring < 4; ring++)
                     {
                         double x, y;
-                        x = ef.x[eff_id] + (double)hoo * 32 * Math.Cos(rad);
-                        y = ef.y[eff_id] + (double)hoo * 32 * Math.Sin(rad);
+                        x = ef.x[eff_id] + (double)ring * 32 * Math.Cos(rad);
+                        y = ef.y[eff_id] + (double)ring * 32 * Math.Sin(rad);
                         Action_effect_appear(num, "ring.png", 0, x, y, 0, 0, obj.direct[num]);
                     }
 
@@ -1011,9 +1011,9 @@ namespace Gardener
             if (gim_id == 32) for (; ; )
                 {
                     double v = 0;//弾丸の速度
-                    for (int hoo = 0; hoo < 8; hoo++)
+                    for (int way = 0; way < 8; way++)
                     {
-                        double rad = Math.PI * (double)hoo / 4.0;
+                        double rad = Math.PI * (double)way / 4.0;
                         v = Max_speed;
                         double vx = (double)obj.direct[gimmick_id] * v * Math.Cos(rad);
                         double vy = v * Math.Sin(rad);

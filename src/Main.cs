@@ -188,17 +188,17 @@ namespace Gardener
       int dndx, dndy;
       int fm = 0;
 
-      for (int sxs = 0; sxs < 4; sxs++)
+      for (int slot = 0; slot < 4; slot++)
       {
-        dndx = xbase + (sabun_x * (sxs % 3));
-        dndy = ybase + (sabun_y * (sxs / 3));
+        dndx = xbase + (sabun_x * (slot % 3));
+        dndy = ybase + (sabun_y * (slot / 3));
         fm = 0;
-        if (other_cursor == sxs) fm = 1;
-        if (Trial_flag && sxs == 3) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_MULA, 192); }
+        if (other_cursor == slot) fm = 1;
+        if (Trial_flag && slot == 3) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_MULA, 192); }
         DX.DrawGraph(dndx, dndy, system.others_menu[fm], 1);
-        DX.DrawGraph(dndx, dndy, system.others_icons[sxs], 1);
-        Draw_string(lxt[sxs], dndx + 60, dndy + 12, lxt[sxs].Length, true);
-        if (Trial_flag && sxs == 3) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256); }
+        DX.DrawGraph(dndx, dndy, system.others_icons[slot], 1);
+        Draw_string(lxt[slot], dndx + 60, dndy + 12, lxt[slot].Length, true);
+        if (Trial_flag && slot == 3) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256); }
 
       }
     }

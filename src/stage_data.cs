@@ -344,12 +344,12 @@ namespace Gardener
 				}
 			}
 
-			for (int _oinkoto = 0; _oinkoto < noNum; _oinkoto++)
+			for (int _node = 0; _node < noNum; _node++)
 			{
 
-				Console.Write("ノード：" + typeStr[_oinkoto] + " 名称：" + nameStr[_oinkoto] + "\n");
+				Console.Write("ノード：" + typeStr[_node] + " 名称：" + nameStr[_node] + "\n");
 
-				switch (typeStr[_oinkoto])
+				switch (typeStr[_node])
 				{
 
 					case "Element":
@@ -359,7 +359,7 @@ namespace Gardener
 
 
 						//ポイント設定済みの移動如月ならそのID取る
-						if (nameStr[_oinkoto] == "point" && event_type[_chipID] == "exit")
+						if (nameStr[_node] == "point" && event_type[_chipID] == "exit")
 						{
 							int _target = Convert.ToInt32(event_name[_chipID]);
 							start_x[_target] = event_x[_chipID] / 32;
@@ -367,40 +367,40 @@ namespace Gardener
 						}
 
 
-						if (isEmpty[_oinkoto] == false)
+						if (isEmpty[_node] == false)
 						{
-							_slot[_propatie] = nameStr[_oinkoto];
+							_slot[_propatie] = nameStr[_node];
 							_propatie++;
 						}
 
 						atRNum = 0;
 
-						while (atRNum < atNum[_oinkoto])
+						while (atRNum < atNum[_node])
 						{
-							Console.Write("\t属性：" + elName[_oinkoto, atRNum] + "(" + elStr[_oinkoto, atRNum] + ")\n");
+							Console.Write("\t属性：" + elName[_node, atRNum] + "(" + elStr[_node, atRNum] + ")\n");
 
 							//最大横幅
-							if (nameStr[_oinkoto] == "map")
+							if (nameStr[_node] == "map")
 							{
-								if (elName[_oinkoto, atRNum] == "width")
+								if (elName[_node, atRNum] == "width")
 								{
-									stage_size_x = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									stage_size_x = Convert.ToInt32(elStr[_node, atRNum]);
 								}
-								if (elName[_oinkoto, atRNum] == "height")
+								if (elName[_node, atRNum] == "height")
 								{
-									stage_size_y = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									stage_size_y = Convert.ToInt32(elStr[_node, atRNum]);
 								}
 							}
 
 							//使用タイルの処理
 							//ID分ける
-							if (nameStr[_oinkoto] == "tileset")
+							if (nameStr[_node] == "tileset")
 							{
-								switch (elName[_oinkoto, atRNum])
+								switch (elName[_node, atRNum])
 								{
 									//どのチップは？
 									case "name":
-										stage_chip_name[_tileset] = elStr[_oinkoto, atRNum];
+										stage_chip_name[_tileset] = elStr[_node, atRNum];
 										stage_chip_id[_tileset] = stage_chip_set(stage_chip_name[_tileset] + ".png");
 										if (stage_chip_name[_tileset] == "enemy")
 										{
@@ -417,84 +417,84 @@ namespace Gardener
 										break;
 									//　マップチップの個数
 									case "tilecount":
-										tile_count[_tileset] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+										tile_count[_tileset] = Convert.ToInt32(elStr[_node, atRNum]);
 										_tileset++;
 										break;
 									//最初の数値
 									case "firstgid":
-										tile_firstgid[_tileset] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+										tile_firstgid[_tileset] = Convert.ToInt32(elStr[_node, atRNum]);
 										break;
 
 								}
 							}
 
 							//背景の位置
-							if (nameStr[_oinkoto] == "imagelayer")
+							if (nameStr[_node] == "imagelayer")
 							{
 								//横位置
-								if (elName[_oinkoto, atRNum] == "x" || elName[_oinkoto, atRNum] == "offsetx")
+								if (elName[_node, atRNum] == "x" || elName[_node, atRNum] == "offsetx")
 								{
-									stage_bg_x[0] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									stage_bg_x[0] = Convert.ToInt32(elStr[_node, atRNum]);
 								}
 								//縦位置
-								if (elName[_oinkoto, atRNum] == "y" || elName[_oinkoto, atRNum] == "offsety")
+								if (elName[_node, atRNum] == "y" || elName[_node, atRNum] == "offsety")
 								{
-									stage_bg_y[0] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									stage_bg_y[0] = Convert.ToInt32(elStr[_node, atRNum]);
 								}
 							}
 
 							//背景画像の名前
-							if (_slot[_propatie - 1] == "imagelayer" && nameStr[_oinkoto] == "image")
+							if (_slot[_propatie - 1] == "imagelayer" && nameStr[_node] == "image")
 							{
-								if (elName[_oinkoto, atRNum] == "source")
+								if (elName[_node, atRNum] == "source")
 								{
-									stage_bg_name = elStr[_oinkoto, atRNum];
+									stage_bg_name = elStr[_node, atRNum];
 								}
 								n = stage_bg_name.IndexOf("/", 6);
 								stage_bg_name = stage_bg_name.Substring(n + 1);
 							}
 
-							if (nameStr[_oinkoto] == "layer" && elName[_oinkoto, atRNum] == "name")
+							if (nameStr[_node] == "layer" && elName[_node, atRNum] == "name")
 							{
-								layer_name[_layer] = elStr[_oinkoto, atRNum];
+								layer_name[_layer] = elStr[_node, atRNum];
 							}
 
 
 
 							//オブジェクトの情報取得
-							if (nameStr[_oinkoto] == "object")
+							if (nameStr[_node] == "object")
 							{
 								//どんなオブジェクトか？
-								if (elName[_oinkoto, atRNum] == "id")
+								if (elName[_node, atRNum] == "id")
 								{
 									_chipID++;
 								}
 
-								if (elName[_oinkoto, atRNum] == "name")
+								if (elName[_node, atRNum] == "name")
 								{
-									event_name[_chipID] = elStr[_oinkoto, atRNum];
+									event_name[_chipID] = elStr[_node, atRNum];
 								}
-								if (elName[_oinkoto, atRNum] == "type")
+								if (elName[_node, atRNum] == "type")
 								{
-									event_type[_chipID] = elStr[_oinkoto, atRNum];
+									event_type[_chipID] = elStr[_node, atRNum];
 								}
 								//場所
-								if (elName[_oinkoto, atRNum] == "x")
+								if (elName[_node, atRNum] == "x")
 								{
-									event_x[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									event_x[_chipID] = Convert.ToInt32(elStr[_node, atRNum]);
 								}
-								if (elName[_oinkoto, atRNum] == "y")
+								if (elName[_node, atRNum] == "y")
 								{
-									event_y[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									event_y[_chipID] = Convert.ToInt32(elStr[_node, atRNum]);
 								}
 								//広さ
-								if (elName[_oinkoto, atRNum] == "width")
+								if (elName[_node, atRNum] == "width")
 								{
-									event_sizex[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									event_sizex[_chipID] = Convert.ToInt32(elStr[_node, atRNum]);
 								}
-								if (elName[_oinkoto, atRNum] == "height")
+								if (elName[_node, atRNum] == "height")
 								{
-									event_sizey[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum]);
+									event_sizey[_chipID] = Convert.ToInt32(elStr[_node, atRNum]);
 								}
 
 
@@ -503,56 +503,56 @@ namespace Gardener
 							//オブジェクトのパラメータ情報
 							if (_slot[_propatie - 1] == "properties")
 							{
-								if (elName[_oinkoto, atRNum] == "name" & elStr[_oinkoto, atRNum] == "area")
+								if (elName[_node, atRNum] == "name" & elStr[_node, atRNum] == "area")
 								{
-									if (elName[_oinkoto, atRNum + 2] == "value")
+									if (elName[_node, atRNum + 2] == "value")
 									{
-										move_area[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum + 2]);
+										move_area[_chipID] = Convert.ToInt32(elStr[_node, atRNum + 2]);
 									}
 								}
-								if (elName[_oinkoto, atRNum] == "name" & elStr[_oinkoto, atRNum] == "map")
+								if (elName[_node, atRNum] == "name" & elStr[_node, atRNum] == "map")
 								{
-									if (elName[_oinkoto, atRNum + 2] == "value")
+									if (elName[_node, atRNum + 2] == "value")
 									{
-										move_map[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum + 2]);
+										move_map[_chipID] = Convert.ToInt32(elStr[_node, atRNum + 2]);
 									}
 								}
-								if (elName[_oinkoto, atRNum] == "name" & elStr[_oinkoto, atRNum] == "point")
+								if (elName[_node, atRNum] == "name" & elStr[_node, atRNum] == "point")
 								{
-									if (elName[_oinkoto, atRNum + 2] == "value")
+									if (elName[_node, atRNum + 2] == "value")
 									{
-										move_point[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum + 2]);
-									}
-								}
-
-								if (elName[_oinkoto, atRNum] == "name" & elStr[_oinkoto, atRNum] == "graphic")
-								{
-									if (elName[_oinkoto, atRNum + 1] == "value")
-									{
-										event_graphic[_chipID] = elStr[_oinkoto, atRNum + 1];
-									}
-								}
-								if (elName[_oinkoto, atRNum] == "name" & elStr[_oinkoto, atRNum] == "gid")
-								{
-									if (elName[_oinkoto, atRNum + 2] == "value")
-									{
-										event_gid[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum + 2]);
+										move_point[_chipID] = Convert.ToInt32(elStr[_node, atRNum + 2]);
 									}
 								}
 
-								if (elName[_oinkoto, atRNum] == "name" & elStr[_oinkoto, atRNum] == "gtype")
+								if (elName[_node, atRNum] == "name" & elStr[_node, atRNum] == "graphic")
 								{
-									if (elName[_oinkoto, atRNum + 1] == "value")
+									if (elName[_node, atRNum + 1] == "value")
 									{
-										event_gtype[_chipID] = elStr[_oinkoto, atRNum + 1];
+										event_graphic[_chipID] = elStr[_node, atRNum + 1];
+									}
+								}
+								if (elName[_node, atRNum] == "name" & elStr[_node, atRNum] == "gid")
+								{
+									if (elName[_node, atRNum + 2] == "value")
+									{
+										event_gid[_chipID] = Convert.ToInt32(elStr[_node, atRNum + 2]);
 									}
 								}
 
-								if (elName[_oinkoto, atRNum] == "name" & elStr[_oinkoto, atRNum] == "txt")
+								if (elName[_node, atRNum] == "name" & elStr[_node, atRNum] == "gtype")
 								{
-									if (elName[_oinkoto, atRNum + 2] == "value")
+									if (elName[_node, atRNum + 1] == "value")
 									{
-										text_number[_chipID] = Convert.ToInt32(elStr[_oinkoto, atRNum + 2]);
+										event_gtype[_chipID] = elStr[_node, atRNum + 1];
+									}
+								}
+
+								if (elName[_node, atRNum] == "name" & elStr[_node, atRNum] == "txt")
+								{
+									if (elName[_node, atRNum + 2] == "value")
+									{
+										text_number[_chipID] = Convert.ToInt32(elStr[_node, atRNum + 2]);
 									}
 								}
 
@@ -566,10 +566,10 @@ namespace Gardener
 
 					case "text":
 
-						Console.Write("\nvalue =" + value[_oinkoto]);
+						Console.Write("\nvalue =" + value[_node]);
 
 						//コンマを抜くかコンマを挟むと文字が＝になるで．
-						_tile = value[_oinkoto].Split(',', ';');
+						_tile = value[_node].Split(',', ';');
 						atRNum = 0;
 						n = 0;
 
