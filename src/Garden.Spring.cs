@@ -268,7 +268,7 @@ namespace Gardener
                     angle += Math.PI / 4 * 6;
                 }
 
-                double effect_x = (Math.Cos(angle) * range * (-(double)obj.direct[num]));
+                double effect_x = (Math.Cos(angle) * range * (-obj.direct[num]));
                 double effect_y = (Math.Sin(angle) * range);
 
                 eff = Action_effect_appear(num, "moonsalt_ex.png", 0, obj.x[num] + effect_x, obj.y[num] + effect_y, 0, 0, obj.direct[num]);
@@ -301,7 +301,7 @@ namespace Gardener
 
                     angle -= Math.PI / 8 * 1;
 
-                    effect_x = (Math.Cos(angle) * range * (-(double)obj.direct[num]));
+                    effect_x = (Math.Cos(angle) * range * (-obj.direct[num]));
                     effect_y = (Math.Sin(angle) * range);
 
                     eff = Action_effect_appear(num, "moonsalt_ex.png", 0, obj.x[num] + effect_x, obj.y[num] + effect_y, 0, 0, obj.direct[num]);
@@ -318,7 +318,7 @@ namespace Gardener
 
                     angle -= Math.PI / 8 * 1;
 
-                    effect_x = (Math.Cos(angle) * range * (-(double)obj.direct[num]));
+                    effect_x = (Math.Cos(angle) * range * (-obj.direct[num]));
                     effect_y = (Math.Sin(angle) * range);
 
                     eff = Action_effect_appear(num, "moonsalt_ex.png", 0, obj.x[num] + effect_x, obj.y[num] + effect_y, 0, 0, obj.direct[num]);
@@ -335,7 +335,7 @@ namespace Gardener
 
                     angle -= Math.PI / 8 * 1;
 
-                    effect_x = (Math.Cos(angle) * range * (-(double)obj.direct[num]));
+                    effect_x = (Math.Cos(angle) * range * (-obj.direct[num]));
                     effect_y = (Math.Sin(angle) * range);
 
                     eff = Action_effect_appear(num, "moonsalt_ex.png", 0, obj.x[num] + effect_x, obj.y[num] + effect_y, 0, 0, obj.direct[num]);
@@ -352,7 +352,7 @@ namespace Gardener
 
                     angle -= Math.PI / 8 * 1;
 
-                    effect_x = (Math.Cos(angle) * range * (-(double)obj.direct[num]));
+                    effect_x = (Math.Cos(angle) * range * (-obj.direct[num]));
                     effect_y = (Math.Sin(angle) * range);
 
                     eff = Action_effect_appear(num, "moonsalt_ex.png", 0, obj.x[num] + effect_x, obj.y[num] + effect_y, 0, 0, obj.direct[num]);
@@ -369,7 +369,7 @@ namespace Gardener
 
                     angle -= Math.PI / 8 * 1;
 
-                    effect_x = (Math.Cos(angle) * range * (-(double)obj.direct[num]));
+                    effect_x = (Math.Cos(angle) * range * (-obj.direct[num]));
                     effect_y = (Math.Sin(angle) * range);
 
                     eff = Action_effect_appear(num, "moonsalt_ex.png", 0, obj.x[num] + effect_x, obj.y[num] + effect_y, 0, 0, obj.direct[num]);
@@ -385,7 +385,7 @@ namespace Gardener
                     hit.power[temp_num] = 1;
                     angle -= Math.PI / 8 * 1;
 
-                    effect_x = (Math.Cos(angle) * range * (-(double)obj.direct[num]));
+                    effect_x = (Math.Cos(angle) * range * (-obj.direct[num]));
                     effect_y = (Math.Sin(angle) * range);
 
                     eff = Action_effect_appear(num, "moonsalt_ex.png", 0, obj.x[num] + effect_x, obj.y[num] + effect_y, 0, 0, obj.direct[num]);

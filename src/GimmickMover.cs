@@ -27,7 +27,7 @@ namespace Gardener
                     obj.inv_count[num] = 1;
                     obj.inv_limit[num] = 20;
 
-                    hit.el_vx[obj.s_hit_id[num]] = Max_speed * (double)obj.direct[num];
+                    hit.el_vx[obj.s_hit_id[num]] = Max_speed * obj.direct[num];
                     hit.el_vy[obj.s_hit_id[num]] = 0.0;
                     hit.power[obj.s_hit_id[num]] = 2;
                     Action_se_player("sand_slide.wav");
@@ -37,7 +37,7 @@ namespace Gardener
                 //[1-5F]Dash
                 if (1 <= obj.slidecnt[num] && obj.slidecnt[num] <= 5)
                 {
-                    obj.svx[num] -= 1.0 * (double)obj.direct[num];
+                    obj.svx[num] -= 1.0 * obj.direct[num];
                 }
 
 
@@ -111,7 +111,7 @@ namespace Gardener
                 if (1 <= obj.move_count[num] && obj.move_count[num] <= 15)
                 {
                     obj.vy[num] += 2.0;
-                    obj.vx[num] = -10.0 * (double)obj.direct[num];
+                    obj.vx[num] = -10.0 * obj.direct[num];
                 }
 
                 //[16F]_終了
@@ -156,16 +156,16 @@ namespace Gardener
                     int hit_id = Action_hit_appear(obj.element[num], eff_id, 3,
                                                    0.0, 0.0,
                                                    64.0, 64.0, midx);
-                    hit.el_vx[hit_id] = 1.0 * (double)obj.direct[num];
+                    hit.el_vx[hit_id] = 1.0 * obj.direct[num];
                     hit.el_vy[hit_id] = -5.0;
                     hit.power[hit_id] = 2;
                     Action_se_player("slash_2.wav");
-                    obj.vx[num] = 8.0 * (double)obj.direct[num];
+                    obj.vx[num] = 8.0 * obj.direct[num];
                 }
 
                 if (2 <= obj.move_count[num] && obj.move_count[num] <= 5)
                 {
-                    obj.vx[num] -= 0.5 * (double)obj.direct[num];
+                    obj.vx[num] -= 0.5 * obj.direct[num];
                 }
 
                 if (10 == obj.move_count[num])
@@ -224,16 +224,16 @@ namespace Gardener
                                                    0.0, 0.0,
                                                    64.0, 64.0, midx);
 
-                    hit.el_vx[hit_id] = 8.0 * (double)obj.direct[num];
+                    hit.el_vx[hit_id] = 8.0 * obj.direct[num];
                     hit.el_vy[hit_id] = -5.0;
                     hit.power[hit_id] = 2;
                     Action_se_player("slash_2.wav");
-                    obj.vx[num] = 4.0 * (double)obj.direct[num];
+                    obj.vx[num] = 4.0 * obj.direct[num];
                 }
 
                 if (2 <= obj.move_count[num] && obj.move_count[num] <= 5)
                 {
-                    obj.vx[num] -= 0.5 * (double)obj.direct[num];
+                    obj.vx[num] -= 0.5 * obj.direct[num];
                 }
 
                 if (10 == obj.move_count[num])
@@ -284,7 +284,7 @@ namespace Gardener
                     int hit_id = Action_hit_appear(obj.element[num], num, obj.element[num],
                                                    12.0, 0.0,
                                                    64.0, 64.0, 4);
-                    hit.el_vx[hit_id] = 6.0 * (double)obj.direct[num];
+                    hit.el_vx[hit_id] = 6.0 * obj.direct[num];
                     hit.el_vy[hit_id] = -5.0;
                 }
 
@@ -296,7 +296,7 @@ namespace Gardener
                     int hit_id = Action_hit_appear(obj.element[num], num, obj.element[num],
                                                    24.0, 16.0,
                                                    48.0, 128.0, 18);
-                    hit.el_vx[hit_id] = 10.0 * (double)obj.direct[num];
+                    hit.el_vx[hit_id] = 10.0 * obj.direct[num];
                     hit.el_vy[hit_id] = -10.0;
                     hit.power[hit_id] = 3;
 
@@ -307,7 +307,7 @@ namespace Gardener
                     obj.vy[num] = 0.0;
 
                     int eff_id = Action_effect_appear(num, "slash_2.png", 0,
-                                                      obj.x[num] + 16.0 * (double)obj.direct[num],
+                                                      obj.x[num] + 16.0 * obj.direct[num],
                                                       obj.y[num],
                                                       0.0, 0.0, obj.direct[num]);
                     ef.follow[eff_id] = true;
@@ -353,7 +353,7 @@ namespace Gardener
                     Action_se_player("swing.wav");
 
                     obj.vy[num] = 32.0;
-                    obj.vx[num] = 8 * (double)obj.direct[num];
+                    obj.vx[num] = 8 * obj.direct[num];
 
                     obj.invinsible[num] = true;
                     obj.inv_count[num] = 1;
@@ -363,7 +363,7 @@ namespace Gardener
                                                           18.0, 18.0,
                                                           32.0, 32.0, 20);
 
-                    hit.el_vx[obj.s_hit_id[num]] = 10.0 * (double)obj.direct[num];
+                    hit.el_vx[obj.s_hit_id[num]] = 10.0 * obj.direct[num];
                     hit.el_vy[obj.s_hit_id[num]] = 0.0;
                     hit.power[obj.s_hit_id[num]] = 3;
                 }
@@ -374,7 +374,7 @@ namespace Gardener
 
                     obj.inv_count[num] = 1;
                     obj.vy[num] = 32.0;
-                    obj.vx[num] = 8 * (double)obj.direct[num];
+                    obj.vx[num] = 8 * obj.direct[num];
                 }
                 if (obj.landing[num])
                 {
@@ -414,7 +414,7 @@ namespace Gardener
                     obj.inv_limit[num] = 20;
                     obj.slidecnt[num] = 1;
 
-                    hit.el_vx[obj.s_hit_id[num]] = Max_speed * (double)obj.direct[num];
+                    hit.el_vx[obj.s_hit_id[num]] = Max_speed * obj.direct[num];
                     hit.el_vy[obj.s_hit_id[num]] = 0.0;
                     hit.power[obj.s_hit_id[num]] = 2;
                 }
@@ -422,7 +422,7 @@ namespace Gardener
                 //キー入力なし減速
                 if (hitkey[(int)KEY.K_right] == 0 && hitkey[(int)KEY.K_left] == 0)
                 {
-                    obj.vx[num] -= 0.2 * (double)obj.direct[num];
+                    obj.vx[num] -= 0.2 * obj.direct[num];
                 }
 
                 //3F以下なら書速
@@ -563,8 +563,8 @@ namespace Gardener
                 if (obj.move_count[num] == 1)
                 {
                     obj.child_ef[num, 0] = Action_beffect_appear(num, "life.png", 0,
-                                                           obj.x[num] + 16.0 * (double)obj.direct[num], obj.y[num],
-                                                           24.0 * (double)obj.direct[num], 0.0, obj.direct[num],
+                                                           obj.x[num] + 16.0 * obj.direct[num], obj.y[num],
+                                                           24.0 * obj.direct[num], 0.0, obj.direct[num],
                                                                     "boomerang", "zanzo", "monokira.png", false, false);
                     ef.blender[obj.child_ef[num, 0]] = 1;
                     ef.blend_pal[obj.child_ef[num, 0]] = 255;
@@ -651,7 +651,7 @@ namespace Gardener
                 if (obj.land[num] == false && obj.move_count[num] == 1)
                 {
                     obj.child_ef[num, 0] = Action_effect_appear(num, "key_cutter.png", 0,
-                                                          obj.x[num] + 32.0 * (double)obj.direct[num], obj.y[num] + 16.0,
+                                                          obj.x[num] + 32.0 * obj.direct[num], obj.y[num] + 16.0,
                                                           0.0, 0.0, obj.direct[num]);
                     ef.follow[obj.child_ef[num, 0]] = true;
                     ef.follow_x[obj.child_ef[num, 0]] = 32.0;
@@ -738,11 +738,11 @@ namespace Gardener
                 {
                     //Dななめ振り
                     //16:Diag-16
-                    cut_rad = Math.PI * (double)obj.move_count[num] / 16.0 - Math.PI / 2.0;
+                    cut_rad = Math.PI * obj.move_count[num] / 16.0 - Math.PI / 2.0;
 
                     if (ef.direct[eff_id] == -1)
                     {
-                        cut_rad = -Math.PI * (double)obj.move_count[num] / 16.0 + Math.PI / 2.0;
+                        cut_rad = -Math.PI * obj.move_count[num] / 16.0 + Math.PI / 2.0;
                     }
 
                     ef.angle[eff_id] = cut_rad;
@@ -756,7 +756,7 @@ namespace Gardener
                     ef.pal_decrece[eff_id2] = true;
                     ef.follow[eff_id2] = true;
 
-                    cut_rad = Math.PI * (double)obj.move_count[num] / 16.0 - Math.PI / 2.0;
+                    cut_rad = Math.PI * obj.move_count[num] / 16.0 - Math.PI / 2.0;
                     ef.follow_x[eff_id] = 64.0 * Math.Cos(cut_rad);
                     ef.follow_y[eff_id] = 64.0 * Math.Sin(cut_rad) + 32.0;
 
@@ -807,7 +807,7 @@ namespace Gardener
                 {
                     obj.child_ef[num, 0] = Action_effect_appear(num, "key_wiyer.png", 0,
                                                            obj.x[num], obj.y[num],
-                                                           16.0 * (double)obj.direct[num],
+                                                           16.0 * obj.direct[num],
                                                            -16.0, obj.direct[num]);
 
                     hit_id = Action_hit_appear(obj.element[num], obj.child_ef[num, 0], 3,
@@ -875,8 +875,8 @@ namespace Gardener
                     for (int ring = 1; ring < 4; ring++)
                     {
                         double x, y;
-                        x = ef.x[eff_id] + (double)ring * 32 * Math.Cos(rad);
-                        y = ef.y[eff_id] + (double)ring * 32 * Math.Sin(rad);
+                        x = ef.x[eff_id] + ring * 32 * Math.Cos(rad);
+                        y = ef.y[eff_id] + ring * 32 * Math.Sin(rad);
                         Action_effect_appear(num, "ring.png", 0, x, y, 0, 0, obj.direct[num]);
                     }
 
@@ -983,7 +983,7 @@ namespace Gardener
                         obj.modechange[num] = true;
                     }
 
-                    obj.vx[num] = 12.0 * (double)obj.direct[num];
+                    obj.vx[num] = 12.0 * obj.direct[num];
 
                     obj.stat[num] = 2;
                     obj.move_count[num] = 0;
@@ -1000,7 +1000,7 @@ namespace Gardener
                     obj.inv_count[num] = 1;
                     obj.inv_limit[num] = 31;
 
-                    hit.el_vx[obj.s_hit_id[num]] = Max_speed * (double)obj.direct[num];
+                    hit.el_vx[obj.s_hit_id[num]] = Max_speed * obj.direct[num];
                     hit.el_vy[obj.s_hit_id[num]] = 0.0;
                     hit.power[obj.s_hit_id[num]] = 2;
 
@@ -1013,9 +1013,9 @@ namespace Gardener
                     double v = 0;//弾丸の速度
                     for (int way = 0; way < 8; way++)
                     {
-                        double rad = Math.PI * (double)way / 4.0;
+                        double rad = Math.PI * way / 4.0;
                         v = Max_speed;
-                        double vx = (double)obj.direct[gimmick_id] * v * Math.Cos(rad);
+                        double vx = obj.direct[gimmick_id] * v * Math.Cos(rad);
                         double vy = v * Math.Sin(rad);
                         child_eff = Action_beffect_appear(gimmick_id, "toge.png", 1, obj.x[gimmick_id], obj.y[gimmick_id],
                                                vx, vy, obj.direct[gimmick_id],
@@ -1036,7 +1036,7 @@ namespace Gardener
                         child_hit = Action_bullet_appear(obj.element[num], child_eff, 3,
                                                          0.0, 0.0,
                                                          32.0, 32.0, 30);
-                        hit.el_vx[child_hit] = 10.0 * (double)obj.direct[num] * Math.Cos(rad);
+                        hit.el_vx[child_hit] = 10.0 * obj.direct[num] * Math.Cos(rad);
                         hit.el_vy[child_hit] = 5.0 * Math.Sign(rad);
                         hit.power[child_hit] = 1;
                     }
