@@ -1222,7 +1222,7 @@ namespace Gardener
                     }
 
                     if (obj.move_count[num_gim] == 1 && !(obj.y[num_gim] < cam_y) && !(cam_y + window_y < obj.y[num_gim]) &&
-                        !(obj.x[num_gim] < cam_x) && !(cam_x + 854 < obj.x[num_gim]))
+                        !(obj.x[num_gim] < cam_x) && !(cam_x + window_x < obj.x[num_gim]))
                     {
                         int rand_num = rand.Next(15);
                         speed = 32;
@@ -1328,7 +1328,7 @@ namespace Gardener
                         Action_object_dispose(num_gim);
 
                     if (obj.move_count[num_gim] == 1 && !(obj.y[num_gim] < cam_y) && !(cam_y + 960 < obj.y[num_gim]) &&
-                        !(obj.x[num_gim] < cam_x) && !(cam_x + 854 < obj.x[num_gim]))
+                        !(obj.x[num_gim] < cam_x) && !(cam_x + window_x < obj.x[num_gim]))
                     {       //上昇気流のエフェクトを出現させる。
                         speed = -32;
                         for (int cnt = -1; cnt < 2; cnt++)
@@ -1403,7 +1403,7 @@ namespace Gardener
                                 obj.handle[num_gim] = 4;
                             }
                             if (obj.gimcnt[num_gim] % 60 == 1 && !(obj.y[num_gim] < cam_y) && !(cam_y + window_y < obj.y[num_gim])
-                                && !(obj.x[num_gim] < cam_x) && !(cam_x + 854 < obj.x[num_gim]))
+                                && !(obj.x[num_gim] < cam_x) && !(cam_x + window_x < obj.x[num_gim]))
                             {
                                 #region ZanZO
                                 i = 47; p = Action_gimmick_set(i, obj.x[num_gim], obj.y[num_gim], gm_data.col_x[i], gm_data.col_y[i]);
@@ -1647,7 +1647,7 @@ namespace Gardener
                     {   //120フレームごとに行動する
                         obj.gimcnt[num_gim] -= 120;
 
-                        if (!(obj.y[num_gim] < cam_y) && !(cam_y + window_y < obj.y[num_gim]) && !(obj.x[num_gim] < cam_x) && !(cam_x + 854 < obj.x[num_gim]))
+                        if (!(obj.y[num_gim] < cam_y) && !(cam_y + window_y < obj.y[num_gim]) && !(obj.x[num_gim] < cam_x) && !(cam_x + window_x < obj.x[num_gim]))
                         {       //風。時間で消える。
                             i = Action_beffect_appear(-1, "rainbow_wind.png", 0, obj.x[num_gim] + (32 * obj.direct[num_gim]), 
                                 obj.y[num_gim], obj.direct[num_gim] * 4, 0, obj.direct[num_gim], "", "kiseki_obj", 59.ToString(), true, false);

@@ -1136,7 +1136,7 @@ namespace Gardener
         private void Action_draw()
         {
             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
-            DX.DrawBox(0, 0, 854, window_y, DX.GetColor(0, 0, 0), 1);
+            DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0, 0, 0), 1);
 
             //カメラを考慮した背景描画
             int by = 0;
@@ -1145,7 +1145,7 @@ namespace Gardener
             {
                 stage_chip_pixel = 1;
             }
-            double leng = cam_x / (double)(854 * stage_chip_pixel);
+            double leng = cam_x / (double)(window_x * stage_chip_pixel);
             leng = leng + 0.5;
             int bg_howmuch = (int)leng;
             for (int counter = -1; counter < 1 + 1; counter++)

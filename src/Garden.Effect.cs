@@ -115,7 +115,7 @@ namespace Gardener
             double range_l, range_r;
 
             range_l = cam_x - 256;
-            range_r = cam_x + 854 + 256;
+            range_r = cam_x + window_x + 256;
 
 
             if (obj.x[num] < range_l || obj.x[num] > range_r)

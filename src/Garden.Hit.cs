@@ -116,7 +116,7 @@ namespace Gardener
 			//左かもしれんな
 			if (wind_direct == -1)
 			{
-				winp_set = cam_x + 854 + 32;
+				winp_set = cam_x + window_x + 32;
 			}
 			//右配置
 			if (wind_direct == 1)
