@@ -1288,7 +1288,7 @@ namespace Gardener
                             mx = i * 32;
                             my = 320;
 
-                            map_bk = Area_max_y;
+                            map_bk = 17;
                             target = Action_gimmick_set(map_bk, mx, my, gm_data.col_x[map_bk], gm_data.col_y[map_bk]);
 
                             at = Action_effect_appear(target, "bomb_1.png", 0, mx, my, 0, 0, obj.direct[num]);
@@ -2738,7 +2738,7 @@ namespace Gardener
                         Action_se_player("launch2.wav");
                     }
 
-                    if ((obj.wait_cnt[num] >= 2) && (obj.wait_cnt[num] <= Area_max_y))
+                    if ((obj.wait_cnt[num] >= 2) && (obj.wait_cnt[num] <= 17))
                     {
                         //登場
                         pict.blend_pal[mirror_picbg] += 16;
@@ -2788,7 +2788,7 @@ namespace Gardener
                             mx = 32 * ccx;
                             my = 32 * ccy;
 
-                            map_bk = Area_max_y;
+                            map_bk = 17;
                             target = Action_gimmick_set(map_bk, mx, my, gm_data.col_x[map_bk], gm_data.col_y[map_bk]);
 
 
@@ -2837,7 +2837,7 @@ namespace Gardener
 
                     if (obj.wait_cnt[num] == 240)
                     {
-                        ccx = Area_max_y;
+                        ccx = 17;
                         ccy = 9;
 
                         Picture_moveset(map_zi, "accel", ccx * 32 + 16, ccy * 32 + 16, 10);
@@ -3004,7 +3004,7 @@ namespace Gardener
                         mx = 32 * ccx;
                         my = 32 * ccy;
 
-                        map_bk = Area_max_y;
+                        map_bk = 17;
                         target = Action_gimmick_set(map_bk, mx, my, gm_data.col_x[map_bk], gm_data.col_y[map_bk]);
 
                         at = Action_effect_appear(target, "bomb_1.png", 0, mx, my, 0, 0, obj.direct[num]);

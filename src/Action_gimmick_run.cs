@@ -1140,7 +1140,7 @@ namespace Gardener
                         obj.angle[num_gim] = 0;
                     }
 
-                    amount = (int)Area_max_y;
+                    amount = 17;
 
                     if (obj.carried[num_gim] != -1)
                     {

@@ -1105,7 +1105,7 @@ namespace Gardener
 
                     if (obj.wait_cnt[num] >= 120 && obj.wait_cnt[num] <= 60 + 120 + 1) {
                         if (obj.wait_cnt[num] % 60 == 1) {
-                            y = rand.Next(Area_max_y) + 3 + 1;
+                            y = rand.Next(17) + 3 + 1;
                             for (i = 0; i < stage_width; i++) {
                                 if (i != y && i != y + 1 && i != y + 2) {
                                     l = Action_beffect_appear(num, "toge.png", 2, i * 32, -32, 0, 6, 1

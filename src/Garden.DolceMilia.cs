@@ -667,7 +667,7 @@ namespace Gardener
                     obj.vx[num] = obj.direct[num];
                     obj.vy[num] = -8;
                 }
-                if (6 <= obj.move_count[num] && obj.move_count[num] <= Area_max_y)
+                if (6 <= obj.move_count[num] && obj.move_count[num] <= 17)
                 {
                     obj.vy[num] += 1.5;
                     obj.vx[num] = -4 * obj.direct[num];

@@ -119,12 +119,12 @@ namespace Gardener
                             }
                         }
                         if (2 <= obj.wait_cnt[num]
-                            && obj.wait_cnt[num] <= Area_max_y)
+                            && obj.wait_cnt[num] <= 17)
                         {
                             pict.blend_pal[grid] += 16;
                             pict.blend_pal[grid_white] += 8;
                         }
-                        if (obj.wait_cnt[num] == Area_max_y)
+                        if (obj.wait_cnt[num] == 17)
                         {
                             obj.order_line[num]++;
                         }
@@ -304,14 +304,14 @@ namespace Gardener
                                 pict.x[gim_cursor] = ccx * 32 + 16; pict.y[gim_cursor] = ccy * 32 + 16 + stage_max;
                                 break;
                             case 10:
-                                if (obj.wait_cnt[num] <= Area_max_y)
+                                if (obj.wait_cnt[num] <= 17)
                                 {
                                     for (int q = 0; q < gimmick_max; q++)
                                     {
                                         pict.blend_pal[q] -= 16;
                                     }
                                 }
-                                if (obj.wait_cnt[num] == Area_max_y)
+                                if (obj.wait_cnt[num] == 17)
                                 {
                                     for (int j = 0; j < 27; j++)
                                     {
@@ -491,12 +491,12 @@ namespace Gardener
                             }
                         }
                         if (2 <= obj.wait_cnt[num]
-                               && obj.wait_cnt[num] <= Area_max_y)
+                               && obj.wait_cnt[num] <= 17)
                         {
                             pict.blend_pal[grid] += 16;
                             pict.blend_pal[grid_white] += 8;
                         }
-                        if (obj.wait_cnt[num] == Area_max_y)
+                        if (obj.wait_cnt[num] == 17)
                         {
                             if (obj.order_line[num] == 4)
                             {
@@ -557,12 +557,12 @@ namespace Gardener
                             Action_reset_stage(5, stage_room + 1, 0, true);
                         }
                         if (2 <= obj.wait_cnt[num]
-                            && obj.wait_cnt[num] <= Area_max_y)
+                            && obj.wait_cnt[num] <= 17)
                         {
                             pict.blend_pal[grid] += 16;
                             pict.blend_pal[grid_white] += 8;
                         }
-                        if (obj.wait_cnt[num] == Area_max_y)
+                        if (obj.wait_cnt[num] == 17)
                         {
                             obj.order_line[num] = 1;
                             create_nest = 0;

@@ -261,7 +261,7 @@ namespace Gardener
                         obj.x[pre_phantom_obj] = obj.x[num] + 32.0 * obj.direct[num];
                         obj.y[pre_phantom_obj] = obj.y[num];
                     }
-                    if (obj.move_count[num] == Area_max_y)
+                    if (obj.move_count[num] == 17)
                     {
                         Action_se_player("kick_drum.wav");
                     }
@@ -525,7 +525,7 @@ namespace Gardener
                 {
                     rag = rag + Math.PI;
                 }
-                else if (obj.move_count[num] < Area_max_y)
+                else if (obj.move_count[num] < 17)
                 {
                     rag = rag + Math.PI * 1.25;
                 }
@@ -619,7 +619,7 @@ namespace Gardener
                     ef.blender[a] = 2;
                     ef.blend_pal[a] = 192;
                 }
-                if (obj.move_count[num] == Area_max_y)
+                if (obj.move_count[num] == 17)
                 {
                     int b = Action_hit_appear(obj.element[num], num, obj.element[num], -48.0, -16.0, 48.0, 64.0, 8);
                     hit.el_vx[b] = -10.0 * obj.direct[num];

@@ -554,7 +554,7 @@ namespace Gardener
 			st_data.map_load(area_name[(int)area_cursor]);
 			for (int ycnt = 0; ycnt < Area_max_y; ycnt++)
 			{
-				for (int xcnt = 0; xcnt < 30; xcnt++)
+				for (int xcnt = 0; xcnt < Area_max_x; xcnt++)
 				{
 					root_layer[xcnt, ycnt] = 0;
 					number_layer[xcnt, ycnt] = 0;
@@ -570,7 +570,7 @@ namespace Gardener
 				{
 						for (int ycnt = 0; ycnt < Area_max_y; ycnt++)
 						{
-							for (int xcnt = 0; xcnt < 30; xcnt++)
+							for (int xcnt = 0; xcnt < Area_max_x; xcnt++)
 							{
 								switch (i)
 								{
@@ -814,7 +814,7 @@ namespace Gardener
 			int pca = st_data.stage_chip_id[0];
 			int sq = 0;
 			int gz;
-			for (px = 0; px < 30; px++)
+			for (px = 0; px < Area_max_x; px++)
 			{
 				for (py = 0; py < Area_max_y; py++)
 				{

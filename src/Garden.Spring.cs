@@ -259,7 +259,7 @@ namespace Gardener
                 {
                     angle += Math.PI;
                 }
-                else if (obj.move_count[num] < Area_max_y)
+                else if (obj.move_count[num] < 17)
                 {
                     angle += Math.PI / 4 * 5;
                 }
@@ -376,7 +376,7 @@ namespace Gardener
                     ef.blender[eff] = 2;
                     ef.blend_pal[eff] = 192;
                 }
-                if (obj.move_count[num] == Area_max_y)
+                if (obj.move_count[num] == 17)
                 {
                     temp_num = Action_hit_appear(obj.element[num],
                         num, obj.element[num], -48, -16, 48, 64, 2);

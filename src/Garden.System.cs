@@ -246,8 +246,8 @@ namespace Gardener
         short money_count = 30;
 
         //マップセレクト構造体
-        short[,] root_layer = new Int16[30, Area_max_y];
-        short[,] number_layer = new Int16[30, Area_max_y];
+        short[,] root_layer = new Int16[Area_max_x, Area_max_y];
+        short[,] number_layer = new Int16[Area_max_x, Area_max_y];
         int[] number_x = new int[64];
         int[] number_y = new int[64];
         short[,] area_pos = new Int16[,] { { 6, 6 }, { 0, 1 }, { 5, 2 }, { 4, 3 }, { 7, 7 } };

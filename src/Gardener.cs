@@ -286,10 +286,10 @@ namespace Gardener
         {
             int c_x, norma, x_pal, y_pal, ef_num;
             int id = 0;
-            if (col_id == Area_max_y || col_id == 19)
+            if (col_id == 17 || col_id == 19)
             {
                 int mnum;
-                if (col_id == Area_max_y)
+                if (col_id == 17)
                 {
                     mnum = mat.material_num[8];
                 }
@@ -393,7 +393,7 @@ namespace Gardener
             }
 
 
-            if (col_id == Area_max_y)
+            if (col_id == 17)
             {
                 mat.material_num[8]--;
             }

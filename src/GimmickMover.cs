@@ -915,7 +915,7 @@ namespace Gardener
                     }
                     obj.jump_num[num] = 2;
                     obj.jumpcnt[num] = 1;
-                    obj.move_count[num] = Area_max_y;
+                    obj.move_count[num] = 17;
                     obj.vy[num] = Jump;
                     obj.gravity[num] = true;
 
