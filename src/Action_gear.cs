@@ -463,7 +463,7 @@ namespace Gardener
                         }
                         if (ec == 5)
                         {
-                            map_bk = Fontsize;
+                            map_bk = 24;
                         }
                         if (ec == 6)
                         {
@@ -1086,7 +1086,7 @@ namespace Gardener
                         {
                             map_bk = 31;
                             mx = obj.x[num] + (64 * obj.direct[num]);
-                            my = obj.y[num] + (Fontsize + 48 * obj.bunique_cnt[num]) * i;
+                            my = obj.y[num] + (24 + 48 * obj.bunique_cnt[num]) * i;
 
                             target = Action_gimmick_set(map_bk, mx, my, gm_data.col_x[map_bk], gm_data.col_y[map_bk]);
                             obj.direct[target] = obj.direct[num];
@@ -3076,7 +3076,7 @@ namespace Gardener
 
                     if (obj.wait_cnt[num] == 560)
                     {
-                        ccx = Fontsize;
+                        ccx = 24;
                         ccy = 2;
 
                         Picture_moveset(map_zi, "accel", ccx * 32 + 16, ccy * 32 + 16, 10);
@@ -3107,7 +3107,7 @@ namespace Gardener
                     if (obj.wait_cnt[num] == 580)
                     {
 
-                        ccx = Fontsize;
+                        ccx = 24;
                         ccy = 6;
 
                         Picture_moveset(map_zi, "accel", ccx * 32 + 16, ccy * 32 + 16, 10);

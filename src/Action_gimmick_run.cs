@@ -512,7 +512,7 @@ namespace Gardener
 
                             if (obj.jumpcnt[num_gim] >= 1)
                             {
-                                if (obj.gimcnt[num_gim] >= 1 && obj.gimcnt[num_gim] <= Fontsize)
+                                if (obj.gimcnt[num_gim] >= 1 && obj.gimcnt[num_gim] <= 24)
                                     obj.handle[num_gim] = (obj.gimcnt[num_gim] - 1) / 3 + 4;       //前半アニメーション
                                 else
                                     obj.handle[num_gim] = 11;                                                   //着地の為のアニメーションカウントオーバー

@@ -796,7 +796,7 @@ namespace Gardener
                         if (obj.wait_cnt[num] % 20 == 1) {
                             l = 2;
                         }
-                        if (obj.wait_cnt[num] % Fontsize == 3) {
+                        if (obj.wait_cnt[num] % 24 == 3) {
                             l = 3;
                         }
                         if (obj.wait_cnt[num] % 30 == 9) {
@@ -1021,7 +1021,7 @@ namespace Gardener
                                 }
                             }
                         }
-                        int[] arr_pos = new int[] { 0, 0 + 4, 20, Fontsize };
+                        int[] arr_pos = new int[] { 0, 0 + 4, 20, 24 };
                         int[] arr_temp = new int[3];
                         for (i = 0; i < count; i++) {
                             for (j = 0; j < arrangement[i]; j++) {

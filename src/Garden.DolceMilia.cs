@@ -725,7 +725,7 @@ namespace Gardener
                     obj.vx[num] = obj.direct[num];
                     obj.vy[num] = -12;
                 }
-                if (Fontsize <= obj.move_count[num] && obj.move_count[num] <= 35)
+                if (24 <= obj.move_count[num] && obj.move_count[num] <= 35)
                 {
                     obj.vy[num] += 2;
                     obj.vx[num] = -4 * obj.direct[num];

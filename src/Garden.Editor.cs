@@ -626,7 +626,7 @@ namespace Gardener
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
                             Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
-                            following = Fontsize; p = 8;
+                            following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
                             Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
@@ -685,7 +685,7 @@ namespace Gardener
                         boss_counter = 1;
                         Action_counter_setup(2, 38, 0);
                         {
-                            following = Fontsize; p = 8;
+                            following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
                             Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
@@ -702,11 +702,11 @@ namespace Gardener
                         boss_counter = 1;
                         Action_counter_setup(2, 38, 0);
                         {
-                            i = Fontsize; p = 2;
+                            i = 24; p = 2;
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
                             Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
-                            following = Fontsize; p = 8;
+                            following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
                             Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
@@ -727,7 +727,7 @@ namespace Gardener
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
                             Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
-                            following = Fontsize; p = 8;
+                            following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
                             Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);

@@ -164,15 +164,15 @@ namespace Gardener
 					Draw_string(mes,gx+stage_max,gy,mes.Length);
 					mes = "コピーボタンを押すことで\\nレプリケート・ガンを発射して\\nギミックをコピーすることができるぞ！！";
 					Draw_string(mes,gx,gy+stage_max,mes.Length);
-					DX.DrawRotaGraph(stage_max+Fontsize+extra_x,stage_max+16,1,0,system.empty_eng,1);
-					DX.DrawRotaGraph(stage_max+Fontsize+extra_x,stage_max+16,1,0,system.empty_handle,1);
+					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.empty_eng,1);
+					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.empty_handle,1);
 				}else{
 					mes = system.gimmick_name[replicate_id[(int)repslot]];
 					Draw_string(mes,gx+stage_max,gy,mes.Length);
 					mes = system.gimmick_explain[replicate_id[(int)repslot]];
 					Draw_string(mes,gx,gy+stage_max,mes.Length);
-					DX.DrawRotaGraph(stage_max+Fontsize+extra_x,stage_max+16,1,0,system.copygim_eng[replicate_id[(int)repslot]-9],1);
-					DX.DrawRotaGraph(stage_max+Fontsize+extra_x,stage_max+16,1,0,system.copygim_handle[replicate_id[(int)repslot]-9],1);
+					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.copygim_eng[replicate_id[(int)repslot]-9],1);
+					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.copygim_handle[replicate_id[(int)repslot]-9],1);
 				}
 			}else if(m_scene == 1)
 			{
@@ -853,7 +853,7 @@ namespace Gardener
 							}
 							if (gimmick_heart[gz+stage_ini[(int)area_cursor]-1])
 							{
-								DX.DrawRotaGraph(gx, gy-Fontsize, 1, (0), (system.stage_number[12]), 1, 0);
+								DX.DrawRotaGraph(gx, gy-24, 1, (0), (system.stage_number[12]), 1, 0);
 							}
 						}
 					}

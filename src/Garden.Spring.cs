@@ -465,7 +465,7 @@ namespace Gardener
                         ef.blender[eff] = 1;
                         ef.blend_pal[eff] = 255;
                         ef.animanual[eff] = true;
-                        temp_num = Action_hit_appear(obj.element[num], eff, 3, 0, 0, 32, 32, Fontsize);
+                        temp_num = Action_hit_appear(obj.element[num], eff, 3, 0, 0, 32, 32, 24);
                         hit.el_vx[temp_num] = 10 * obj.direct[num];
                         hit.el_vy[temp_num] = 5;
                         Action_se_stop("charge_bullet.wav");
@@ -485,7 +485,7 @@ namespace Gardener
                         ef.blend_pal[eff] = 192;
                         ef.aniloop[eff] = true;
                         ef.loop_max[eff] = 10;
-                        temp_num = Action_hit_appear(obj.element[num], eff, 3, 0, 0, 64, 64, Fontsize);
+                        temp_num = Action_hit_appear(obj.element[num], eff, 3, 0, 0, 64, 64, 24);
                         hit.el_vx[temp_num] = 10 * obj.direct[num];
                         hit.el_vy[temp_num] = -5;
                         hit.power[temp_num] = 4;
@@ -507,7 +507,7 @@ namespace Gardener
             }
             if (obj.stat[num] == 47) // 祝福(突進時)
             {
-                if (obj.move_count[num] >= Fontsize)
+                if (obj.move_count[num] >= 24)
                 {
                     obj.stat[num] = 0;
                     obj.move_count[num] = 0;
