@@ -4227,7 +4227,7 @@ namespace Gardener
                             fall_dir = -1;
                         }
 
-                        mx = stage_max + 32 * rand.Next(23);
+                        mx = 64 + 32 * rand.Next(23);
 
                         enemy = Action_enemy_set(enemy_kind, mx, -32, pl_data.div_x[chara], pl_data.div_y[chara]);
                         obj.stat[enemy] = 46;

@@ -415,7 +415,7 @@ namespace Gardener
                             obj.flict[num_gim] = false;
                         obj.direct[num_gim] = obj.direct[num_obj];
                         obj.vx[num_gim] = obj.direct[num_gim] * 4;
-                        if (obj.id[num_gim] == stage_max)
+                        if (obj.id[num_gim] == 64)
                             obj.vx[num_gim] = obj.direct[num_gim] * 8;
                         if (obj.gimcnt[num_gim] % 12 == 1)  //アニメーションをしている時、効果音を入れる
                         {

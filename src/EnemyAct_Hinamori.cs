@@ -160,8 +160,8 @@ namespace Gardener
                                 }
                             }
                             buf1 = Convert.ToString(buf4) + ".png";
-                            Picture_set(i + 10, buf1, next_px + i * stage_max, -480 + next_py, 255, 1);
-                            Picture_moveset(i + 10, "accel", next_px + i * stage_max, 240 + next_py, 60);
+                            Picture_set(i + 10, buf1, next_px + i * 64, -480 + next_py, 255, 1);
+                            Picture_moveset(i + 10, "accel", next_px + i * 64, 240 + next_py, 60);
                         }
                     }
                     if (obj.wait_cnt[num] == 60) {
@@ -215,7 +215,7 @@ namespace Gardener
                         }
 
                         for (i = 0; i < 3; i++) {
-                            Picture_moveset(i + 10, "accel", next_px + i * stage_max, -480 + next_py, 60);
+                            Picture_moveset(i + 10, "accel", next_px + i * 64, -480 + next_py, 60);
                         }
                     }
                     break;
@@ -277,8 +277,8 @@ namespace Gardener
                                 }
                             }
                             buf1 = Convert.ToString(buf4) + ".png";
-                            Picture_set(i + 10, buf1, next_px + i * stage_max, -480 + next_py, 255, 1);
-                            Picture_moveset(i + 10, "accel", next_px + i * stage_max, 240 + next_py, 60);
+                            Picture_set(i + 10, buf1, next_px + i * 64, -480 + next_py, 255, 1);
+                            Picture_moveset(i + 10, "accel", next_px + i * 64, 240 + next_py, 60);
                         }
 
                         obj.table_cnt[num]++;
@@ -397,7 +397,7 @@ namespace Gardener
                         }
 
                         for (i = 0; i < 3; i++) {
-                            Picture_moveset(i + 10, "accel", next_px + i * stage_max, -480 + next_py, 60);
+                            Picture_moveset(i + 10, "accel", next_px + i * 64, -480 + next_py, 60);
                         }
                     }
                     break;

@@ -337,7 +337,7 @@ namespace Gardener
 						}
 
 						int gm_id = 45, gm_n = Action_gimmick_set(gm_id,
-							obj.x[num] + stage_max * obj.direct[num], obj.y[num], gm_data.col_x[gm_id], gm_data.col_y[gm_id]);
+							obj.x[num] + 64 * obj.direct[num], obj.y[num], gm_data.col_x[gm_id], gm_data.col_y[gm_id]);
 
 						obj.vx[gm_n] = vx;
 						obj.vy[gm_n] = vy;

@@ -111,7 +111,7 @@ namespace Gardener
                                         {
                                             a = Action_structure_exist();
                                             create_pictid[j, k] = a;
-                                            Picture_set(a, "Nomaterial.png", j * 32 + 16, k * 32 + stage_max + 16, 255, 1);
+                                            Picture_set(a, "Nomaterial.png", j * 32 + 16, k * 32 + 64 + 16, 255, 1);
                                         }
                                     }
                                 }
@@ -187,7 +187,7 @@ namespace Gardener
                                 if (trigger[Key_decide[decan_reverse]] == 1)
                                 {
                                     create_nest++;
-                                    Picture_set(gim_cursor, "cursor.png", ccx * 32 + 16, ccy * 32 + stage_max + 16, 255, 1);
+                                    Picture_set(gim_cursor, "cursor.png", ccx * 32 + 16, ccy * 32 + 64 + 16, 255, 1);
                                     puthold = false;
                                     Picture_reset(main_t);
                                     Action_se_player("decide.wav");
@@ -266,7 +266,7 @@ namespace Gardener
                                         any_strings[parts_pict + create_cursor] = "" + create_gimrest[create_cursor];//表示させる残タネ数を更新
                                         a = Action_structure_exist();
                                         create_pictid[ccx, ccy] = a;
-                                        Picture_set(a, create_grapich[create_cursor], ccx * 32 + 16, ccy * 32 + stage_max + 16, 255, 1);
+                                        Picture_set(a, create_grapich[create_cursor], ccx * 32 + 16, ccy * 32 + 64 + 16, 255, 1);
                                         Action_se_player("kick_drum.wav");
                                     }
                                 }
@@ -301,7 +301,7 @@ namespace Gardener
                                 {
                                     puthold = false;
                                 }
-                                pict.x[gim_cursor] = ccx * 32 + 16; pict.y[gim_cursor] = ccy * 32 + 16 + stage_max;
+                                pict.x[gim_cursor] = ccx * 32 + 16; pict.y[gim_cursor] = ccy * 32 + 16 + 64;
                                 break;
                             case 10:
                                 if (obj.wait_cnt[num] <= 17)
@@ -356,7 +356,7 @@ namespace Gardener
                                                         direct = -1;
                                                     }
                                                     enemy_x = j * 32;
-                                                    enemy_y = k * 32 + stage_max;
+                                                    enemy_y = k * 32 + 64;
                                                     int enemy = Action_enemy_set(u, enemy_x, enemy_y, pl_data.div_x[chara_typeN], pl_data.div_y[chara_typeN]);
                                                     obj.stat[enemy] = 46;
                                                     obj.vx[enemy] = 0.5 * obj.direct[num];
@@ -365,7 +365,7 @@ namespace Gardener
                                                 else
                                                 {
                                                     x = j * 32;
-                                                    y = k * 32 + stage_max;
+                                                    y = k * 32 + 64;
                                                     p = Action_gimmick_set(i, x, y, gm_data.col_x[i], gm_data.col_y[i]);
                                                     if (const_val == needle)//針だったら
                                                     {
@@ -449,14 +449,14 @@ namespace Gardener
                                             int gim_type = create_const[j, k] - 1;
                                             int o = Action_structure_exist();
                                             create_pictid[j, k] = o;
-                                            Picture_set(o, create_grapich[gim_type], j * 32 + 16, k * 32 + stage_max + 16, 255, 1);
+                                            Picture_set(o, create_grapich[gim_type], j * 32 + 16, k * 32 + 64 + 16, 255, 1);
                                         }
                                         int u = k + 2;
                                         if (st_data.stage_collide[j, u] == 43 && create_const[j, k] == 0)
                                         {
                                             int o = Action_structure_exist();
                                             create_pictid[j, k] = o;
-                                            Picture_set(o, "Nomaterial.png", j * 32 + 16, k * 32 + stage_max + 16, 255, 1);
+                                            Picture_set(o, "Nomaterial.png", j * 32 + 16, k * 32 + 64 + 16, 255, 1);
                                         }
                                         if (st_data.stage_gimmick[j, u] >= 5)
                                         {
@@ -625,11 +625,11 @@ namespace Gardener
                             i = 1; p = 2;
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
-                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -646,11 +646,11 @@ namespace Gardener
                             i = 1; p = 2;
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
-                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 25; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -667,11 +667,11 @@ namespace Gardener
                             following = 1; p = 2;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 25; p = 5;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -688,7 +688,7 @@ namespace Gardener
                             following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -705,11 +705,11 @@ namespace Gardener
                             i = 24; p = 2;
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
-                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -726,11 +726,11 @@ namespace Gardener
                             i = 3; p = 6;
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
-                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 24; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -747,11 +747,11 @@ namespace Gardener
                             following = 10; p = 2;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 16; p = 2;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -768,22 +768,22 @@ namespace Gardener
                             i = 2; p = 3;
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
-                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             for (int q = 0; q < 5; q++)
                             {
                                 following = 11 + q; p = 8;
                                 create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                                 create_pictid[following, p] = a;
-                                Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                                Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             }
                             following = 13; p = 3;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 25; p = 8;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }
@@ -800,11 +800,11 @@ namespace Gardener
                             i = 2; p = 4;
                             create_const[i, p] = o_needle + 1; a = Action_structure_exist();
                             create_pictid[i, p] = a;
-                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_needle], i * 32 + 16, p * 32 + 64 + 16, 255, 1);
                             following = 2; p = 1;
                             create_const[following, p] = o_hole + 1; a = Action_structure_exist();
                             create_pictid[following, p] = a;
-                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + stage_max + 16, 255, 1);
+                            Picture_set(a, gimpicture[o_hole], following * 32 + 16, p * 32 + 64 + 16, 255, 1);
                         }
                         break;
                     }

@@ -327,7 +327,7 @@ namespace Gardener
                     obj.child_obj[num, i] = -1;
                 }
             }
-            for (i = 0; i < stage_max; i++)
+            for (i = 0; i < 64; i++)
             {
                 if (obj.child_bullet[num, i] != -1)
                 {
@@ -546,7 +546,7 @@ namespace Gardener
                     }
                 }
                 //子バレットも同様に。
-                for (i = 0; i < stage_max; i++)
+                for (i = 0; i < 64; i++)
                 {
                     if (obj.child_bullet[ef.parent[num], i] == num)
                     {

@@ -604,7 +604,7 @@ namespace Gardener
                         ef.aniloop[objnum] = true;
                         ef.loop_max[objnum] = 30;
 
-                        cur = Action_hit_appear(obj.element[num], objnum, 3, 0, 0, 32, 32, stage_max);
+                        cur = Action_hit_appear(obj.element[num], objnum, 3, 0, 0, 32, 32, 64);
                         hit.el_vx[cur] = 10 * Math.Cos(rad);
                         hit.el_vy[cur] = 5 * Math.Sin(rad);
                         Action_se_player("shot.wav");

@@ -151,39 +151,39 @@ namespace Gardener
 				dis_cnt = 8 - mpage_cnt;
 				extra_x = (mpage_cnt) * mpage_dir * 4;
 			}
-			DX.SetDrawBlendMode(1,stage_max*dis_cnt);
+			DX.SetDrawBlendMode(1,64*dis_cnt);
 
 			
 			if (m_scene == 0)
 			{
-				gx = stage_max + extra_x;
-				gy = stage_max;
+				gx = 64 + extra_x;
+				gy = 64;
 				string mes = "";
 				if (replicate_id[(int)repslot] == -1){
 					mes = "からっぽ";
-					Draw_string(mes,gx+stage_max,gy,mes.Length);
+					Draw_string(mes,gx+64,gy,mes.Length);
 					mes = "コピーボタンを押すことで\\nレプリケート・ガンを発射して\\nギミックをコピーすることができるぞ！！";
-					Draw_string(mes,gx,gy+stage_max,mes.Length);
-					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.empty_eng,1);
-					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.empty_handle,1);
+					Draw_string(mes,gx,gy+64,mes.Length);
+					DX.DrawRotaGraph(64+24+extra_x,64+16,1,0,system.empty_eng,1);
+					DX.DrawRotaGraph(64+24+extra_x,64+16,1,0,system.empty_handle,1);
 				}else{
 					mes = system.gimmick_name[replicate_id[(int)repslot]];
-					Draw_string(mes,gx+stage_max,gy,mes.Length);
+					Draw_string(mes,gx+64,gy,mes.Length);
 					mes = system.gimmick_explain[replicate_id[(int)repslot]];
-					Draw_string(mes,gx,gy+stage_max,mes.Length);
-					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.copygim_eng[replicate_id[(int)repslot]-9],1);
-					DX.DrawRotaGraph(stage_max+24+extra_x,stage_max+16,1,0,system.copygim_handle[replicate_id[(int)repslot]-9],1);
+					Draw_string(mes,gx,gy+64,mes.Length);
+					DX.DrawRotaGraph(64+24+extra_x,64+16,1,0,system.copygim_eng[replicate_id[(int)repslot]-9],1);
+					DX.DrawRotaGraph(64+24+extra_x,64+16,1,0,system.copygim_handle[replicate_id[(int)repslot]-9],1);
 				}
 			}else if(m_scene == 1)
 			{
-				gx = stage_max + extra_x;
-				gy = stage_max;
+				gx = 64 + extra_x;
+				gy = 64;
 				string mes = system.menu_explain[playchara_id];
 				Draw_string(mes,gx,gy,mes.Length);
 			}else if (m_scene == 2)
 			{
-				gx = stage_max + extra_x;
-				gy = stage_max;
+				gx = 64 + extra_x;
+				gy = 64;
 				string mes = "";
 				if (area == "town")
 				{
@@ -199,8 +199,8 @@ namespace Gardener
 				}	
 			}else if (m_scene == tablenum)
 			{
-				gx = stage_max + extra_x;
-				gy = stage_max;
+				gx = 64 + extra_x;
+				gy = 64;
 				string mes = "操作説明";
 				Draw_string(mes,gx,gy,mes.Length);
 				DX.DrawRotaGraph(320+extra_x,224,1,0,system.control,1);
@@ -210,8 +210,8 @@ namespace Gardener
 				int k;
 				for (k = 0; k < 6; k++)
 				{
-					gx = stage_max + extra_x;
-					gy = stage_max + (k * 32);
+					gx = 64 + extra_x;
+					gy = 64 + (k * 32);
 					int addnum  = (m_scene - setu) * 6;
 					if (system.command[playchara_id,k+addnum] == null)
 					{
@@ -264,7 +264,7 @@ namespace Gardener
 						add = 5;
 					}
 				}
-				DX.DrawRotaGraph(cx+k*stage_max,cy,1,0,system.meicon[k+add],1,0);
+				DX.DrawRotaGraph(cx+k*64,cy,1,0,system.meicon[k+add],1,0);
 			}
 			
 			int a_x = 32;
@@ -307,9 +307,9 @@ namespace Gardener
 			als = "ステージからでますか？";
 			Draw_string(als,al_x-als.Length*4,al_y,als.Length,true);
 			als = "\u3000でる\u3000\u3000でない";
-			Draw_string(als,al_x-als.Length*4,al_y+stage_max,als.Length,true);
+			Draw_string(als,al_x-als.Length*4,al_y+64,als.Length,true);
 
-			Draw_cursor(0,al_x-48+staex_cursor*96,al_y+stage_max);
+			Draw_cursor(0,al_x-48+staex_cursor*96,al_y+64);
 		}
 
 		private void Menu_control()
@@ -770,7 +770,7 @@ namespace Gardener
 
 			DX.DrawRotaGraph(draw_x+obj.fase_x[current_player]*-extra_x, draw_y+obj.fase_y[current_player], 1,0,pl_data.fase_handle[gz,obj.f_handle[current_player]],1, extra_x);
 
-			int ax = stage_max;
+			int ax = 64;
 			int ay = 360;
 			DX.DrawRotaGraph(ax, ay, 1, 0, system.shopbutton, 1, extra_x);
 			int gx = 0;
@@ -897,15 +897,15 @@ namespace Gardener
 			als = "ファイルセレクトに\\n戻りますか？";
 			Draw_string(als,al_x-als.Length*4,al_y,als.Length,true);
 			als = "\u3000もどる\u3000\u3000そのまま";
-			Draw_string(als,al_x-als.Length*4,al_y+stage_max,als.Length,true);
+			Draw_string(als,al_x-als.Length*4,al_y+64,als.Length,true);
 
-			Draw_cursor(0,al_x-48+staex_cursor*gimmick_max,al_y+stage_max);
+			Draw_cursor(0,al_x-48+staex_cursor*gimmick_max,al_y+64);
 		}
 
 		private void Stage_itemmenu_draw()
 		{
 			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,gimmick_max);
-			DX.DrawBox(stage_max,stage_max,790,416,DX.GetColor(0,0,0),1);
+			DX.DrawBox(64,64,790,416,DX.GetColor(0,0,0),1);
 			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,255);
 
 			int gx = 80;
@@ -959,7 +959,7 @@ namespace Gardener
 			{
 				if (k == shop_cursor)
 				{
-					Draw_cursor(0, ax-(stage_max), bx+k*32);
+					Draw_cursor(0, ax-(64), bx+k*32);
 				}
 				DX.DrawRotaGraph(ax-16, bx+16+(k*32), 1, (0), system.shopicon[k], 1);
 				Draw_string(shop_data.name[k], ax, bx+k*32, shop_data.name[k].Length, true);
@@ -1057,7 +1057,7 @@ namespace Gardener
 
 			if (Exhibit_game){
 				tit = "\\c[1]" + st_data.stage_explain[(int)stage_cursor];
-				Draw_string(tit, stage_max, 360, tit.Length);
+				Draw_string(tit, 64, 360, tit.Length);
 			}
 
 			if (clear_memoria)

@@ -986,7 +986,7 @@ namespace Gardener
 
             SetDrawBright(255, 255, 255);
 
-            int text_num = stage_max;
+            int text_num = 64;
             int y = 384 + 32;
 
             text_num = gimmick_max;

@@ -826,7 +826,7 @@ namespace Gardener
                 DX.SetDrawBlendMode(1, gimmick_max);
                 DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0xff, 0xff, 0xff), 1);
                 DX.SetDrawBlendMode(1, 0xff);
-                DX.DrawBox(stage_max, 0, 790, window_y, DX.GetColor(0xff, 0xf4, 0xff), 1);
+                DX.DrawBox(64, 0, 790, window_y, DX.GetColor(0xff, 0xf4, 0xff), 1);
                 int hgt;
                 int r = (-scroll_y / 15);
                 for (int i = r; i < r + 30; i++)
@@ -867,7 +867,7 @@ namespace Gardener
         private void Title_option_draw()
         {
             string name = "";
-            int x = stage_max;
+            int x = 64;
             int y = 32;
             int fx = x;
             int fy = y + 112;
@@ -914,7 +914,7 @@ namespace Gardener
                             name += "音楽(BGM)     　" + bgm_vol.ToString();
                             gage_x = fx + object_max;
                             gage_y = fy + i * curh + 16;
-                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(0xc0, stage_max, gimmick_max), 1);
+                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(0xc0, 64, gimmick_max), 1);
                             Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4,0xff, gimmick_max, 0xc0,bgm_vol);
                             DX.DrawRotaGraph(gage_x + bgm_vol*2, gage_y, 1f, 0.0f, system.gagepoint[0], 1);
                             break;
@@ -922,7 +922,7 @@ namespace Gardener
                             name += "効果音(SE)      " + se_vol.ToString();
                             gage_x = fx + object_max;
                             gage_y = fy + i * curh + 16;
-                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(stage_max, gimmick_max, 0xc0), 1);
+                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(64, gimmick_max, 0xc0), 1);
                             Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4, gimmick_max, 0xc0,0xff, se_vol);
                             DX.DrawRotaGraph(gage_x + se_vol * 2, gage_y, 1f, 0.0f, system.gagepoint[1], 1);
                             break;
@@ -1084,7 +1084,7 @@ namespace Gardener
         private void Title_config_draw()
         {
             string name = "";
-            int x = stage_max;
+            int x = 64;
             int y = 32;
             name = "キーコンフィグ";
             Draw_string(name, x, y, name.Length);
@@ -1180,7 +1180,7 @@ namespace Gardener
         private void Title_boradconfig_draw()
         {
             string name = "";
-            int x = stage_max;
+            int x = 64;
             int y = 32;
             for (int i = 0; i < key_max; i++)
             {
@@ -1221,7 +1221,7 @@ namespace Gardener
                     name += "　" + Button_number_convert(joy_key[i - 1]).ToString();
                     DX.DrawRotaGraph(x + 16, y + 80 + i * 32, 1f, 0.0f, system.button[i - 1], 1);
                 }
-                Draw_string(name, x + 32, y + stage_max + i * 32, name.Length);
+                Draw_string(name, x + 32, y + 64 + i * 32, name.Length);
             }
             DX.DrawRotaGraph(x - 16, y + 80 + keyconfig_cursor * 32, 1f, 0.0f, system.cursor[0], 1);
             DX.DrawRotaGraph(662, object_max, 1f, 0.0f, system.control, 1);

@@ -437,7 +437,7 @@ namespace Gardener
 						p = pl_data.chara_grafic_name( en_data.grafic_name[ temp ] );
 						int bg = rand.Next( 2 );
 						if ( bg == 0 ) bg = -1;
-						int zgem = stage_max + 32 * rand.Next( 23 );
+						int zgem = 64 + 32 * rand.Next( 23 );
 						i = Action_enemy_set( temp, zgem, drop_y, pl_data.div_x[ p ], pl_data.div_y[ p ] );
 						obj.stat[ i ] = 46;
 						obj.vx[ i ] = 0.5 * obj.direct[ num ];
@@ -697,8 +697,8 @@ namespace Gardener
 						ef.front[ temp ] = false;
 						temp = obj.child_ef[ num, 4 ];
 						ef.front[ temp ] = false;
-						Motihand_create( num, eff_head, hand_l, 192.0, stage_max, -1, 46, true );
-						Motihand_create( num, eff_head, hand_r, -256.0, stage_max, +1, 46, true );
+						Motihand_create( num, eff_head, hand_l, 192.0, 64, -1, 46, true );
+						Motihand_create( num, eff_head, hand_r, -256.0, 64, +1, 46, true );
 						obj.order_line[ num ]++;
 					}
 					break;
@@ -972,8 +972,8 @@ namespace Gardener
 					if ( obj.wait_cnt[ num ] == 120 )
 					{
 						//戻す
-						Motihand_create( num, eff_head, hand_l, 192.0, stage_max, -1, 46, true );
-						Motihand_create( num, eff_head, hand_r, -256.0, stage_max, +1, 46, true );
+						Motihand_create( num, eff_head, hand_l, 192.0, 64, -1, 46, true );
+						Motihand_create( num, eff_head, hand_r, -256.0, 64, +1, 46, true );
 						obj.gravity[ num ] = true;
 					}
 

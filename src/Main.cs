@@ -326,8 +326,8 @@ namespace Gardener
 
       if (trigger[Key_decide[decan_reverse]] == 1)
       {
-        if (title_counter < stage_max)
-        { title_counter = stage_max; }
+        if (title_counter < 64)
+        { title_counter = 64; }
         else
         {
           title_slider = 1;
@@ -341,7 +341,7 @@ namespace Gardener
         }
       }
 
-      if (title_counter < stage_max) { title_counter++; }
+      if (title_counter < 64) { title_counter++; }
     }
     private void Arcade_ValueSet()
     {

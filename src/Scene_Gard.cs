@@ -60,7 +60,7 @@ namespace Gardener
                     if (obj.element[num] == 6) { r = mt_data.handle[mtgm_id, divide_graf]; }
                     i = gm_data.div_x[b] / 2 - gm_data.center_x[b];
                     p = gm_data.div_y[b] / 2 - gm_data.center_y[b];
-                    if (num == phantom_obj && obj.stat[current_player] == 30) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, obj.move_count[current_player] * 8 - stage_max); }
+                    if (num == phantom_obj && obj.stat[current_player] == 30) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, obj.move_count[current_player] * 8 - 64); }
                     if(num == phantom_obj && obj.stat[current_player] != 30) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 192); }
                     if (num == pre_phantom_obj) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 192); }
                     if (num != phantom_obj) { if(b == 56 || b == 57) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 192); } } //予知出力
@@ -333,7 +333,7 @@ namespace Gardener
             int picx, picy;
             DX.GetGraphSize(obj.illust[num], out picx, out picy);
             int picx_draw = (int)(obj.x[num]) - cam_x;
-            int picy_draw = (int)(obj.y[num]) - cam_y - (picy / 2 + stage_max);
+            int picy_draw = (int)(obj.y[num]) - cam_y - (picy / 2 + 64);
             double p_b = 255 * (double)(obj.illust_cnt[num]) / 30;
             int p = (int)(p_b);
             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, p);
