@@ -30,7 +30,7 @@ namespace Gardener
             int map_board = 5;
             int map_pz1 = 6;
             int map_ato = 10;
-            int map_zi = gimmick_max;
+            int map_zi = 128;
             int yoko_mirror = 2;
             int tate_mirror = 3;
             int mirror_picbg = 1;
@@ -489,7 +489,7 @@ namespace Gardener
                         ef.follow_x[at] = 0;
                         ef.follow_y[at] = -48;
                         ef.blender[at] = 2;
-                        ef.blend_pal[at] = gimmick_max;
+                        ef.blend_pal[at] = 128;
 
                         Action_se_player("charge_bullet.wav");
                     }
@@ -512,7 +512,7 @@ namespace Gardener
                         ef.aniloop[at] = true;
                         ef.loop_max[at] = 60;
                         ef.blender[at] = 2;
-                        ef.blend_pal[at] = gimmick_max;
+                        ef.blend_pal[at] = 128;
                     }
 
 
@@ -3164,7 +3164,7 @@ namespace Gardener
 
                     if (obj.wait_cnt[num] == 860)
                     {
-                        for (i = 0; i < gimmick_max; i++)
+                        for (i = 0; i < 128; i++)
                         {
                             Picture_reset(i);
                         }

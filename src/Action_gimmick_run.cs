@@ -1168,7 +1168,7 @@ namespace Gardener
                                 obj.child_ef[num_gim, 0] = Action_effect_appear(num_gim, "Energy_ball.png", 0,
                                     (obj.x[num_gim]), obj.y[num_gim], 0, 0, obj.direct[num_gim]);
                                 ef.follow[obj.child_ef[num_gim, 0]] = true; ef.blender[obj.child_ef[num_gim, 0]] = 1;
-                                ef.blend_pal[obj.child_ef[num_gim, 0]] = gimmick_max;
+                                ef.blend_pal[obj.child_ef[num_gim, 0]] = 128;
                             }
 
                             if (obj.gimcnt[num_gim] == amount)
@@ -1179,7 +1179,7 @@ namespace Gardener
                                     obj.y[num_gim], 0, 0, obj.direct[num_gim]);
                                 ef.follow[obj.child_ef[num_gim, 0]] = true;
                                 ef.aniloop[obj.child_ef[num_gim, 0]] = true; ef.loop_max[obj.child_ef[num_gim, 0]] = 60;
-                                ef.blender[obj.child_ef[num_gim, 0]] = 1; ef.blend_pal[obj.child_ef[num_gim, 0]] = gimmick_max;
+                                ef.blender[obj.child_ef[num_gim, 0]] = 1; ef.blend_pal[obj.child_ef[num_gim, 0]] = 128;
                                 obj.gimcnt[num_gim] = amount - 1;
                             }
                             break;
@@ -1651,7 +1651,7 @@ namespace Gardener
                         {       //風。時間で消える。
                             i = Action_beffect_appear(-1, "rainbow_wind.png", 0, obj.x[num_gim] + (32 * obj.direct[num_gim]), 
                                 obj.y[num_gim], obj.direct[num_gim] * 4, 0, obj.direct[num_gim], "", "kiseki_obj", 59.ToString(), true, false);
-                            ef.blender[i] = 1; ef.blend_pal[i] = gimmick_max; ef.animanual[i] = true;
+                            ef.blender[i] = 1; ef.blend_pal[i] = 128; ef.animanual[i] = true;
                             j = Action_hit_appear(3, i, 3, 0, 0, 32, 32, 600); hit.power[j] = 0;   //ダメージを与えず突破する
                         }
                     }
@@ -1678,7 +1678,7 @@ namespace Gardener
                     {
                         i = Action_effect_appear(num_gim, "chaosphere.png", 0, obj.x[num_gim], obj.y[num_gim],
                             obj.direct[num_gim], 0, 0, 0, -1);
-                        ef.blender[i] = 1; ef.blend_pal[i] = gimmick_max;
+                        ef.blender[i] = 1; ef.blend_pal[i] = 128;
                     }
 
                     if (obj.gimcnt[num_gim] >= 300)     //時間切れで消滅

@@ -19,7 +19,7 @@ namespace Gardener
             int buf4;
             int buf5;
             int mar = 854 / (Player_hp + 1);
-            int gym_u = gimmick_max;
+            int gym_u = 128;
             int next_px = 662;
             int next_py = -160;
             bool next_sw;

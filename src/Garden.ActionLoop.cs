@@ -1043,7 +1043,7 @@ namespace Gardener
 
                     if (boss_room)
                     {
-                        int stage_dis = gimmick_max;
+                        int stage_dis = 128;
 
                         double left_dis = Math.Abs(obj.x[current_player] - obj.x[boss_num]);
                         double right_dis = Math.Abs(obj.x[current_player] - obj.x[boss_num]);

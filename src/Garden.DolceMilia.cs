@@ -129,7 +129,7 @@ namespace Gardener
                 {
                     if (obj.move_count[num] % 2 == 1)
                     {
-                        double plus_angle = ((Math.PI * 2) / (gimmick_max / 8)) * rand.Next(gimmick_max / 8);
+                        double plus_angle = ((Math.PI * 2) / (128 / 8)) * rand.Next(128 / 8);
                         double length = 192;
                         double plus_x = Math.Cos(plus_angle) * length;
                         double plus_y = Math.Sin(plus_angle) * length;
@@ -203,7 +203,7 @@ namespace Gardener
                     }
                     if (obj.move_count[num] % 2 == 1)
                     {
-                        double plus_angle = ((Math.PI * 2) / (gimmick_max / 8)) * rand.Next(gimmick_max / 8);
+                        double plus_angle = ((Math.PI * 2) / (128 / 8)) * rand.Next(128 / 8);
                         double length = 192;
                         double plus_x = Math.Cos(plus_angle) * length;
                         double plus_y = Math.Sin(plus_angle) * length;
@@ -257,9 +257,9 @@ namespace Gardener
                     {
                         obj.vx[num] = obj.direct[num] * -8;
                     }
-                    for (int i = 0; i < gimmick_max / 16; i++)
+                    for (int i = 0; i < 128 / 16; i++)
                     {
-                        double plus_vx = rand.Next(gimmick_max / 32) * 2;
+                        double plus_vx = rand.Next(128 / 32) * 2;
                         double plus_vy = 2;
                         if (i == 1) { plus_vy = 1; };
                         if (i == 2) { plus_vy = 0; };

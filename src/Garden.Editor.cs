@@ -8,9 +8,9 @@ namespace Gardener
             int o_ceil = 2; int o_floor = 3;
             int grid = 1; int grid_white = 0;
             int main_t = 4; int parts_pict = 5;
-            int gim_cursor = gimmick_max;
+            int gim_cursor = 128;
             int gimmick_pict = 10;
-            int top_pict = gimmick_max + 1;
+            int top_pict = 128 + 1;
             int menu_selector = 1;
             int selector = 2;
             int parts_count;
@@ -306,7 +306,7 @@ namespace Gardener
                             case 10:
                                 if (obj.wait_cnt[num] <= 17)
                                 {
-                                    for (int q = 0; q < gimmick_max; q++)
+                                    for (int q = 0; q < 128; q++)
                                     {
                                         pict.blend_pal[q] -= 16;
                                     }
@@ -850,7 +850,7 @@ namespace Gardener
         private int Action_structure_exist()
         {
             int num = 20;
-            for (; num < gimmick_max; num++)
+            for (; num < 128; num++)
             {
                 if (pict.exist[num] == false)
                 {

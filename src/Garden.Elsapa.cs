@@ -84,7 +84,7 @@ namespace Gardener
                                 ef.follow_x[id] = 32.0;
                                 ef.follow_y[id] = 0.0;
                                 ef.blender[id] = 1;
-                                ef.blend_pal[id] = gimmick_max;
+                                ef.blend_pal[id] = 128;
                             }
                             if (obj.move_count[num] == a)
                             {
@@ -101,7 +101,7 @@ namespace Gardener
                                 ef.follow_y[id] = 0.0;
                                 ef.loop_max[id] = 60;
                                 ef.blender[id] = 1;
-                                ef.blend_pal[id] = gimmick_max;
+                                ef.blend_pal[id] = 128;
                                 obj.move_count[num]--;
                             }
                             if (obj.land[num])

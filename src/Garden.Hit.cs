@@ -1118,7 +1118,7 @@ namespace Gardener
 					ef.aniloop[num_ef] = true;
 					ef.loop_max[num_ef] = 1;
 					ef.blender[num_ef] = 1;
-					ef.blend_pal[num_ef] = gimmick_max;
+					ef.blend_pal[num_ef] = 128;
 					ef.front[num_ef] = false;
 					obj.child_ef[i, 0] = num_ef;
 				}

@@ -204,7 +204,7 @@ namespace Gardener
 				string mes = "操作説明";
 				Draw_string(mes,gx,gy,mes.Length);
 				DX.DrawRotaGraph(320+extra_x,224,1,0,system.control,1);
-				DX.DrawRotaGraph(320+gimmick_max+extra_x,148,1,0,system.overkey,1);
+				DX.DrawRotaGraph(320+128+extra_x,148,1,0,system.overkey,1);
 			}else
 			{
 				int k;
@@ -721,7 +721,7 @@ namespace Gardener
 		{
 
 			int[,] tx = new int[6,2] { {0,0},{176,176},{416,416},{672,672},{110,0},{107,320}};
-			int[,] ty = new int[6,2] { {object_max,object_max},{gimmick_max,364},{gimmick_max,364},{gimmick_max,364},{81,0},{309,440}};	
+			int[,] ty = new int[6,2] { {object_max,object_max},{128,364},{128,364},{128,364},{81,0},{309,440}};	
 			int draw_x = tx[(int)area_x,(int)area_y] + map_scx;
 			int draw_y = ty[(int)area_x,(int)area_y] + map_scy;
 			int extra_x = -1;
@@ -758,7 +758,7 @@ namespace Gardener
 				vy = ty[da % 5,da / 5];
 				if (area_num-1 < dl)
 				{
-					DX.SetDrawBright(gimmick_max,gimmick_max,gimmick_max);
+					DX.SetDrawBright(128,128,128);
 				}else
 				{
 					DX.SetDrawBright(255,255,255);
@@ -899,12 +899,12 @@ namespace Gardener
 			als = "\u3000もどる\u3000\u3000そのまま";
 			Draw_string(als,al_x-als.Length*4,al_y+64,als.Length,true);
 
-			Draw_cursor(0,al_x-48+staex_cursor*gimmick_max,al_y+64);
+			Draw_cursor(0,al_x-48+staex_cursor*128,al_y+64);
 		}
 
 		private void Stage_itemmenu_draw()
 		{
-			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,gimmick_max);
+			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,128);
 			DX.DrawBox(64,64,790,416,DX.GetColor(0,0,0),1);
 			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,255);
 
@@ -943,12 +943,12 @@ namespace Gardener
 				gy = (int)gy_start;
 			}
 			
-			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,gimmick_max);
+			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,128);
 			DX.DrawBox(0,0,window_x,window_y,DX.GetColor(0,0,0),1);
 			DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA,255);
 			DX.DrawRotaGraph(gx, gy, 1, (0), system.shoptable, 1);
 			DX.DrawRotaGraph(cx, cy, 1, (0), system.shopboard, 1);
-			int ax = cx - gimmick_max;
+			int ax = cx - 128;
 			int bx = cy - 80;
 			string als;
 			int ls = 12;

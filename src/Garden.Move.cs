@@ -773,7 +773,7 @@ namespace Gardener
                 ef.follow_y[obj.child_ef[num, 0]] = -48;
 
                 ef.blender[obj.child_ef[num, 0]] = (int)blend.alpha;
-                ef.blend_pal[obj.child_ef[num, 0]] = gimmick_max;
+                ef.blend_pal[obj.child_ef[num, 0]] = 128;
             }
             if (obj.move_count[num] == 16)
             {
@@ -791,7 +791,7 @@ namespace Gardener
                 ef.loop_max[obj.child_ef[num, 0]] = 60;
 
                 ef.blender[obj.child_ef[num, 0]] = (int)blend.alpha;
-                ef.blend_pal[obj.child_ef[num, 0]] = gimmick_max;
+                ef.blend_pal[obj.child_ef[num, 0]] = 128;
             }
             if (obj.move_count[num] == 35)
             {

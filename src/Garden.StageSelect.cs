@@ -989,7 +989,7 @@ namespace Gardener
             int text_num = 64;
             int y = 384 + 32;
 
-            text_num = gimmick_max;
+            text_num = 128;
             y = 384;
             string Str_explain = system.chara_explain[chaid];
             Draw_string(Str_explain, text_num, y, Str_explain.Length,true);

@@ -823,7 +823,7 @@ namespace Gardener
             }
             if (license_drawing)
             {
-                DX.SetDrawBlendMode(1, gimmick_max);
+                DX.SetDrawBlendMode(1, 128);
                 DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0xff, 0xff, 0xff), 1);
                 DX.SetDrawBlendMode(1, 0xff);
                 DX.DrawBox(64, 0, 790, window_y, DX.GetColor(0xff, 0xf4, 0xff), 1);
@@ -873,8 +873,8 @@ namespace Gardener
             int fy = y + 112;
             int cursW = 248;
             int curh = 32;
-            int cur_x = gimmick_max;
-            int cur_y = gimmick_max;
+            int cur_x = 128;
+            int cur_y = 128;
             int gage_x = 0;
             int gage_y = 0;
             DX.DrawBox(x, cur_y, Copyicon_x, 448, DX.GetColor(0xff, 0xe0, 0xf4), 1);
@@ -887,7 +887,7 @@ namespace Gardener
                 {
                     a = 1;
                 }
-                DX.DrawRotaGraph(cur_x + gimmick_max * i, fy - 32, 1f, 0.0f, system.opt_tab[a], 1);
+                DX.DrawRotaGraph(cur_x + 128 * i, fy - 32, 1f, 0.0f, system.opt_tab[a], 1);
                 switch (i)
                 {
                     case 0:
@@ -900,9 +900,9 @@ namespace Gardener
                         name = "SoundTest";
                         break;
                 }
-                Draw_string(name, cur_x - 60 + gimmick_max * i, fy - 44, name.Length, true);
+                Draw_string(name, cur_x - 60 + 128 * i, fy - 44, name.Length, true);
             }
-            uint sel_color = DX.GetColor(0xff, gimmick_max, 0xc0);
+            uint sel_color = DX.GetColor(0xff, 128, 0xc0);
             for (int i = 0; i < 6; i++)
             {
                 name = "";
@@ -914,16 +914,16 @@ namespace Gardener
                             name += "音楽(BGM)     　" + bgm_vol.ToString();
                             gage_x = fx + object_max;
                             gage_y = fy + i * curh + 16;
-                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(0xc0, 64, gimmick_max), 1);
-                            Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4,0xff, gimmick_max, 0xc0,bgm_vol);
+                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(0xc0, 64, 128), 1);
+                            Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4,0xff, 128, 0xc0,bgm_vol);
                             DX.DrawRotaGraph(gage_x + bgm_vol*2, gage_y, 1f, 0.0f, system.gagepoint[0], 1);
                             break;
                         case 1:
                             name += "効果音(SE)      " + se_vol.ToString();
                             gage_x = fx + object_max;
                             gage_y = fy + i * curh + 16;
-                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(64, gimmick_max, 0xc0), 1);
-                            Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4, gimmick_max, 0xc0,0xff, se_vol);
+                            DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(64, 128, 0xc0), 1);
+                            Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4, 128, 0xc0,0xff, se_vol);
                             DX.DrawRotaGraph(gage_x + se_vol * 2, gage_y, 1f, 0.0f, system.gagepoint[1], 1);
                             break;
                         case 2:
@@ -991,8 +991,8 @@ namespace Gardener
                             break;
                         case 2:
                             name += "決定変更" + "　　　　";
-                            DX.DrawBox(cursW + decan_reverse * gimmick_max, fy + curh * i, cursW + decan_reverse * gimmick_max + 96, fy + curh * i + curh, sel_color, 1);
-                            DX.DrawBox(cursW + decan_reverse * gimmick_max, fy + curh * i, cursW + decan_reverse * gimmick_max + 96, fy + curh * i + curh, DX.GetColor(0xff, 0xff, 0xff), 0);
+                            DX.DrawBox(cursW + decan_reverse * 128, fy + curh * i, cursW + decan_reverse * 128 + 96, fy + curh * i + curh, sel_color, 1);
+                            DX.DrawBox(cursW + decan_reverse * 128, fy + curh * i, cursW + decan_reverse * 128 + 96, fy + curh * i + curh, DX.GetColor(0xff, 0xff, 0xff), 0);
                             name += "\\b[1]／" + "\\b[3]" + "　　 ";
                             name += "\\b[3]／" + "\\b[1]" + "　";
                             break;
@@ -1127,11 +1127,11 @@ namespace Gardener
                 if (0 < i && i < 7)
                 {
                     name += "　" + Button_number_convert(joy_key[i - 1]).ToString();
-                    DX.DrawRotaGraph(x + 16, y + gimmick_max + i * 32, 1f, 0.0f, system.button[i - 1], 1);
+                    DX.DrawRotaGraph(x + 16, y + 128 + i * 32, 1f, 0.0f, system.button[i - 1], 1);
                 }
                 Draw_string(name, x + 32, y + 112 + i * 32, name.Length);
             }
-            DX.DrawRotaGraph(x - 16, y + gimmick_max + keyconfig_cursor * 32, 1f, 0.0f, system.cursor[0], 1);
+            DX.DrawRotaGraph(x - 16, y + 128 + keyconfig_cursor * 32, 1f, 0.0f, system.cursor[0], 1);
             DX.DrawRotaGraph(662, object_max, 1f, 0.0f, system.control, 1);
             int[] cx = new int[] { 701, 727, 727, 754, 679, 643 };
             int[] cy = new int[] { 202, 179, 224, 202, 247, 247 };

@@ -701,7 +701,7 @@ namespace Gardener
                     obj.stat[num] = 0;
                     obj.gravity[num] = true;
                     obj.flict[num] = true;
-                    obj.move_count[num] = gimmick_max;
+                    obj.move_count[num] = 128;
                 }
 
                 return -1;
@@ -781,7 +781,7 @@ namespace Gardener
                     }
                     obj.child_ef[num, 0] = -1;
                     obj.stat[num] = 5;
-                    obj.move_count[num] = gimmick_max;
+                    obj.move_count[num] = 128;
                 }
                 //地面に〜
                 if (obj.land[num])
@@ -792,7 +792,7 @@ namespace Gardener
                     }
                     obj.child_ef[num, 0] = -1;
                     obj.stat[num] = 0;
-                    obj.move_count[num] = gimmick_max;
+                    obj.move_count[num] = 128;
                 }
 
                 return -1;

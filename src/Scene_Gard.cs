@@ -24,7 +24,7 @@ namespace Gardener
             {
                 case 1:
                 case 2:
-                    if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max); }//物体が被ダメージ時に半透明
+                    if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128); }//物体が被ダメージ時に半透明
                     DX.DrawRotaGraph(draw_x, draw_y, 1, obj.angle[num], pl_data.handle[a,divide_graf], 1, s);
                     if ((replicate_anima || gainrecipe_anima) && num == current_player)   //プレイヤーがレプリカ使用時に再描画
                     {
@@ -33,7 +33,7 @@ namespace Gardener
                     }
                     else if(obj.invinsible[num] && obj.dmg_count[num] == 0)   //あんていのおまもり
                     {
-                        DX.SetDrawBlendMode(DX.DX_BLENDMODE_ADD, gimmick_max);
+                        DX.SetDrawBlendMode(DX.DX_BLENDMODE_ADD, 128);
                         DX.DrawRotaGraph(draw_x, draw_y, 1, 0, pl_data.handle[a, divide_graf], 1, s);
                         DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                     }
@@ -77,7 +77,7 @@ namespace Gardener
                     if (num != phantom_obj) { if (b == 56 || b == 57) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255); } }
                     break;
                 case 5: //ギミック
-                    if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max); }//物体が被ダメージ時に半透明
+                    if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128); }//物体が被ダメージ時に半透明
                     if (!obj.no_grafic[num])
                     {
                         a = obj.g_id[num];
@@ -92,7 +92,7 @@ namespace Gardener
                         }
                         else if(obj.invinsible[num] && obj.dmg_count[num] == 0)   //あんていのおまもり
                         {
-                            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ADD, gimmick_max);
+                            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ADD, 128);
                             DX.DrawRotaGraph(draw_x, draw_y, 1, 0, r, 1, s);
                             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                         }
@@ -106,7 +106,7 @@ namespace Gardener
             }
             if (obj.fase[num])   //マスク（前景）描画
             {
-                if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max); }//物体が被ダメージ時に半透明
+                if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128); }//物体が被ダメージ時に半透明
                 DX.DrawRotaGraph(draw_x + obj.fase_x[num], draw_y + obj.fase_y[num], 1, obj.angle[num], pl_data.fase_handle[a, obj.f_handle[num]], 1, s);
             }
             if(obj.fase_type[num] >= 1)  //エモート表示系の描画
@@ -192,7 +192,7 @@ namespace Gardener
                                     {
                                         if (obj.id[obj.take_id[current_player]] != 15 && (s == 30 || s == 31)) { continue; }   //予知した時のタイル通過なども
                                     }
-                                    if (s == 7) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max); }   //岩使用時にタイルが光る
+                                    if (s == 7) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128); }   //岩使用時にタイルが光る
                                     DX.DrawRotaGraph(draw_x, draw_y, 1, 0, graf_data.mapchip[d, i], 1, 0);
                                     if (s == 7) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max); }
                                     if (debug)
@@ -216,7 +216,7 @@ namespace Gardener
             //水面描画は最前面に全体光描画する関係で高速化しにくいのを承知で直書きでレイヤに関係なく描画
             if (water_exist)
             {
-                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max);
+                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
                 DX.DrawRotaGraph(proj_width / 2, 240 + (int)(water_line_y) - cam_y, 1, 0, system.inwater, 1, 0);
                 DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max);
             }
@@ -417,7 +417,7 @@ namespace Gardener
         }
         private void Action_replica_draw()   //レプリカ描画
         {
-            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
             DX.DrawBox(0, 0, proj_width, window_y, DX.GetColor(0, 0, 0), DX.TRUE);
             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
             int i = current_player;
@@ -490,7 +490,7 @@ namespace Gardener
         }
         private void Action_recipeadd_draw()   //レシピ増加演出
         {
-            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
             DX.DrawBox(0, 0, proj_width, window_y, DX.GetColor(0, 0, 0), DX.TRUE);
             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
             int i = current_player;
@@ -528,7 +528,7 @@ namespace Gardener
             int draw_x = 0, draw_y = 0;
             draw_x = (int)x - cam_x;
             draw_y = (int)y - cam_y;
-            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
             DX.DrawBox(draw_x - (int)hit.col_x[num] / 2, draw_y - (int)hit.col_y[num] / 2, draw_x + (int)hit.col_x[num] / 2, draw_y + (int)hit.col_y[num] / 2, DX.GetColor(255, 0, 255), DX.TRUE);
             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
         }
@@ -633,8 +633,8 @@ namespace Gardener
             int cnt_x = 363;
             int count_y = Fontsize;
             string result = "";
-            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, gimmick_max);
-            DX.DrawBox(cnt_x - 16, count_y - 8, cnt_x + 80, count_y + 32+8, DX.GetColor(gimmick_max, gimmick_max, gimmick_max), DX.TRUE);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
+            DX.DrawBox(cnt_x - 16, count_y - 8, cnt_x + 80, count_y + 32+8, DX.GetColor(128, 128, 128), DX.TRUE);
             DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
             switch (counter_type)
             {

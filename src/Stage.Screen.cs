@@ -474,7 +474,7 @@ namespace Gardener
 
 					/*--- ギミックミュージアムリザルト用 ---*/
 					case ("museum"):
-						for (int c = 0; c < gimmick_max; c++)
+						for (int c = 0; c < 128; c++)
 						{
 							if (st_data.point_name[c] == "") { break; }
 							int g_no = Convert.ToInt32(st_data.point_name[c]) + 1;
