@@ -1216,7 +1216,7 @@ namespace Gardener
             }
 
             // ギミック描画を行なっていく
-            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
             for (int j = 0; j < object_max; j++)
             {
                 if (objstack_index[j] == -1) { break; }
@@ -1264,7 +1264,7 @@ namespace Gardener
             if (replicate_anima) { Action_replica_draw(); }
             if (gainrecipe_anima) { Action_recipeadd_draw(); }
 
-            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max);
+            DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
             // 当たり判定を可視化する
             if (debug)
             {

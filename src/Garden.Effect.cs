@@ -405,7 +405,7 @@ namespace Gardener
                     {
                         ef.parent_elem[i] = 3;
                     }
-                    ef.blend_pal[i] = object_max;
+                    ef.blend_pal[i] = 256;
                     ef.flame[i] = 0;
                     ef.loop_max[i] = 0;
                     appear = i;

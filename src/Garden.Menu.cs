@@ -674,7 +674,7 @@ namespace Gardener
 		
 		private void Stage_general_draw()
 		{
-			DX.SetDrawBlendMode(1,object_max);
+			DX.SetDrawBlendMode(1,256);
 			DX.DrawBox(0,0,window_x,window_y,DX.GetColor(0,0,0),1);
 			switch (stage_nest)
 			{
@@ -721,7 +721,7 @@ namespace Gardener
 		{
 
 			int[,] tx = new int[6,2] { {0,0},{176,176},{416,416},{672,672},{110,0},{107,320}};
-			int[,] ty = new int[6,2] { {object_max,object_max},{128,364},{128,364},{128,364},{81,0},{309,440}};	
+			int[,] ty = new int[6,2] { {256,256},{128,364},{128,364},{128,364},{81,0},{309,440}};	
 			int draw_x = tx[(int)area_x,(int)area_y] + map_scx;
 			int draw_y = ty[(int)area_x,(int)area_y] + map_scy;
 			int extra_x = -1;

@@ -912,7 +912,7 @@ namespace Gardener
                     {
                         case 0:
                             name += "音楽(BGM)     　" + bgm_vol.ToString();
-                            gage_x = fx + object_max;
+                            gage_x = fx + 256;
                             gage_y = fy + i * curh + 16;
                             DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(0xc0, 64, 128), 1);
                             Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4,0xff, 128, 0xc0,bgm_vol);
@@ -920,7 +920,7 @@ namespace Gardener
                             break;
                         case 1:
                             name += "効果音(SE)      " + se_vol.ToString();
-                            gage_x = fx + object_max;
+                            gage_x = fx + 256;
                             gage_y = fy + i * curh + 16;
                             DX.DrawBox(gage_x - 4, gage_y - 5, gage_x + 200 + 4, gage_y + 5, DX.GetColor(64, 128, 0xc0), 1);
                             Draw_gage(gage_x, gage_y - 4, gage_x + 200, gage_y + 4, 128, 0xc0,0xff, se_vol);
@@ -1132,7 +1132,7 @@ namespace Gardener
                 Draw_string(name, x + 32, y + 112 + i * 32, name.Length);
             }
             DX.DrawRotaGraph(x - 16, y + 128 + keyconfig_cursor * 32, 1f, 0.0f, system.cursor[0], 1);
-            DX.DrawRotaGraph(662, object_max, 1f, 0.0f, system.control, 1);
+            DX.DrawRotaGraph(662, 256, 1f, 0.0f, system.control, 1);
             int[] cx = new int[] { 701, 727, 727, 754, 679, 643 };
             int[] cy = new int[] { 202, 179, 224, 202, 247, 247 };
             int a = 0;
@@ -1224,7 +1224,7 @@ namespace Gardener
                 Draw_string(name, x + 32, y + 64 + i * 32, name.Length);
             }
             DX.DrawRotaGraph(x - 16, y + 80 + keyconfig_cursor * 32, 1f, 0.0f, system.cursor[0], 1);
-            DX.DrawRotaGraph(662, object_max, 1f, 0.0f, system.control, 1);
+            DX.DrawRotaGraph(662, 256, 1f, 0.0f, system.control, 1);
             int[] cx = new int[] { 701, 727, 727, 754, 679, 643 };
             int[] cy = new int[] { 202, 179, 224, 202, 247, 247 };
             int a = 0;

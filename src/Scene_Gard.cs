@@ -113,7 +113,7 @@ namespace Gardener
             {
                 DX.DrawRotaGraph(draw_x - (int)(obj.col_x[num] / 4) * obj.direct[num], draw_y - (int)(obj.col_y[num] * 3 / 4), 1, 0, system.emote[obj.emohandle[num]], 1, s);
             }
-            if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max); }//被ダメージ時のブレンドを戻す
+            if (obj.dmg_count[num] >= 1) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256); }//被ダメージ時のブレンドを戻す
             if (debug)
             {
                 DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 96);
@@ -122,7 +122,7 @@ namespace Gardener
                 if (obj.element[num] == 2) { col = DX.GetColor(0, 0, 255); }
                 if (obj.element[num] == 4) { col = DX.GetColor(0, 255, 0); }
                 DX.DrawBox(draw_x - (int)obj.col_x[num] / 2, draw_y - (int)obj.col_y[num] / 2, draw_x + (int)obj.col_x[num] / 2, draw_y + (int)obj.col_y[num] / 2, col, DX.TRUE);
-                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max);
+                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
             }
         }
         private void Action_enemy_draw(int num) //敵描画
@@ -139,7 +139,7 @@ namespace Gardener
             {
                 DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 96);
                 DX.DrawBox(draw_x - (int)obj.col_x[num] / 2, draw_y - (int)obj.col_y[num] / 2, draw_x + (int)obj.col_x[num] / 2, draw_y + (int)obj.col_y[num] / 2, DX.GetColor(0, 255, 255), DX.TRUE);
-                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max);
+                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
             }
         }
         private void Action_stage_draw()  //ステージ描画処理
@@ -194,7 +194,7 @@ namespace Gardener
                                     }
                                     if (s == 7) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128); }   //岩使用時にタイルが光る
                                     DX.DrawRotaGraph(draw_x, draw_y, 1, 0, graf_data.mapchip[d, i], 1, 0);
-                                    if (s == 7) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max); }
+                                    if (s == 7) { DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256); }
                                     if (debug)
                                     {
                                         DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 96);
@@ -205,7 +205,7 @@ namespace Gardener
                                                 DX.DrawBox(draw_x - (int)(sc_chip / 2), draw_y - (int)(sc_chip / 2), draw_x + (int)(sc_chip / 2), draw_y + (int)(sc_chip / 2), DX.GetColor(255, 0, 255), DX.TRUE);
                                             }
                                         }
-                                        DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max);
+                                        DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
                                     }
                                 }
                             }
@@ -218,7 +218,7 @@ namespace Gardener
             {
                 DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 128);
                 DX.DrawRotaGraph(proj_width / 2, 240 + (int)(water_line_y) - cam_y, 1, 0, system.inwater, 1, 0);
-                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, object_max);
+                DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 256);
             }
         }
         private void Action_mask_draw()
