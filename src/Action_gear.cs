@@ -1793,7 +1793,7 @@ namespace Gardener
                         # region "レーザー搭乗"
                         Action_objmove_straightpoint(num, obj.x[num], obj.y[num], obj.x[num], -96, 30);
 
-                        at = Action_laseref_appear(num, "laser.png", 0, obj.x[num], obj.y[num] - 48, Max_speed, 1, obj.direct[num], "", false, false);
+                        at = Action_laseref_appear(num, "laser.png", 0, obj.x[num], obj.y[num] - 48, 16.0, 1, obj.direct[num], "", false, false);
 
                         obj.child_ef[num, laser_slot] = at;
                         ef.blender[at] = 2;
@@ -1997,7 +1997,7 @@ namespace Gardener
 
                         for (i = 0; i < 3; i++)
                         {
-                            sp = Math.PI * i / Max_speed + (Math.PI / 8);
+                            sp = Math.PI * i / 16.0 + (Math.PI / 8);
                             dis = Max_speed;
 
                             dx = obj.direct[num] * dis * Math.Cos(sp);

@@ -68,7 +68,7 @@ namespace Gardener
                         double x1 = obj.x[num_gim] - obj.x[current_player];
                         double y1 = obj.y[num_gim] - obj.y[current_player];
                         int distance1 = (int)Math.Sqrt(x1 * x1 + y1 * y1);
-                        int panpot1 = 100 - (int)(distance1 / Max_speed);
+                        int panpot1 = 100 - (int)(distance1 / 16.0);
                         Action_se_player("spring.wav", panpot1);
                         obj.y[num_obj] = obj.y[num_gim] - 64;       //アニメーション中にプレイヤーを誤差として少し上に配置
                         obj.handle[num_gim] = 0;
@@ -111,7 +111,7 @@ namespace Gardener
                         double x1 = obj.x[num_gim] - obj.x[current_player];
                         double y1 = obj.y[num_gim] - obj.y[current_player];
                         int distance1 = (int)Math.Sqrt(x1 * x1 + y1 * y1);
-                        int panpot1 = 100 - (int)(distance1 / Max_speed);
+                        int panpot1 = 100 - (int)(distance1 / 16.0);
                         Action_se_player("swing.wav", panpot1);
                     }
                     if (obj.gimcnt[num_gim] >= 2 && obj.gimcnt[num_gim] <= 6)
@@ -158,7 +158,7 @@ namespace Gardener
                     double x2 = obj.x[num_gim] - obj.x[current_player];
                     double y2 = obj.y[num_gim] - obj.y[current_player];
                     int distance2 = (int)Math.Sqrt(x2 * x2 + y2 * y2);
-                    int panpot2 = 100 - (int)(distance2 / Max_speed);
+                    int panpot2 = 100 - (int)(distance2 / 16.0);
                     e = Action_objef_appear(obj.id[num_gim], obj.element[num_gim], obj.handle[num_gim], obj.x[num_gim], obj.y[num_gim],
                         0, -3, obj.direct[num_gim], 30);
                     ef.pal_decrece[e] = true;           //消えかけの状態
@@ -284,7 +284,7 @@ namespace Gardener
                 case 15:
                     if (obj.gimcnt[num_gim] == 1)
                     {
-                        int x3 = (int)(obj.x[num_gim] + Max_speed) / 32;
+                        int x3 = (int)(obj.x[num_gim] + 16.0) / 32;
                         int y3 = (int)obj.y[num_gim] / 32;
                         Action_block_conducter(x3, y3);     //スイッチIDを参照して、ブロック出現を指示するスクリプトに命令。
                         Action_se_player("switch2.wav");
@@ -422,7 +422,7 @@ namespace Gardener
                             double x3 = obj.x[num_gim] - obj.x[current_player];
                             double y3 = obj.y[num_gim] - obj.y[current_player];
                             int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                            int panpot3 = 100 - (int)(distance3 / Max_speed);
+                            int panpot3 = 100 - (int)(distance3 / 16.0);
                             Action_se_player("wheeling.wav", panpot3);
                             Action_effect_appear(num_gim, "Wheel.png", 0,      //車輪出現エフェクト
                                 obj.x[num_gim] - (48 * obj.direct[num_gim]), obj.y[num_gim] - 4, 0, 0, obj.direct[num_gim]);
@@ -823,7 +823,7 @@ namespace Gardener
                             double x3 = obj.x[num_gim] - obj.x[current_player];
                             double y3 = obj.y[num_gim] - obj.y[current_player];
                             int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                            int panpot3 = 100 - (int)(distance3 / Max_speed);
+                            int panpot3 = 100 - (int)(distance3 / 16.0);
                             Action_se_player("launch2.wav", panpot3);
                         }
                     }
@@ -842,7 +842,7 @@ namespace Gardener
                             double x3 = obj.x[num_gim] - obj.x[current_player];
                             double y3 = obj.y[num_gim] - obj.y[current_player];
                             int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                            int panpot3 = 100 - (int)(distance3 / Max_speed);
+                            int panpot3 = 100 - (int)(distance3 / 16.0);
                             Action_se_player("launch2.wav", panpot3);
                         }
                     }
@@ -1114,7 +1114,7 @@ namespace Gardener
                             double x3 = obj.x[num_gim] - obj.x[current_player];
                             double y3 = obj.y[num_gim] - obj.y[current_player];
                             int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                            int panpot3 = 100 - (int)(distance3 / Max_speed);
+                            int panpot3 = 100 - (int)(distance3 / 16.0);
                             Action_se_player("flight.wav", panpot3);
                         }
 
@@ -1197,7 +1197,7 @@ namespace Gardener
                                 speed_y = Max_speed * Math.Sin(obj.angle[num_gim]);
                                 if (obj.child_ef[num_gim, 0] >= 0)
                                     Action_effect_dispose(obj.child_ef[num_gim, 0]);
-                                i = Action_beffect_appear(num_obj, "wind_slash.png", 0, obj.x[num_gim] + Max_speed * obj.direct[num_gim],
+                                i = Action_beffect_appear(num_obj, "wind_slash.png", 0, obj.x[num_gim] + 16.0 * obj.direct[num_gim],
                                     obj.y[num_gim] + speed_y * obj.direct[num_gim],
                                     speed_x * obj.direct[num_gim], speed_y * obj.direct[num_gim],
                                     obj.direct[num_gim], "brake", "", "", false, false);
@@ -1411,7 +1411,7 @@ namespace Gardener
                                 double x3 = obj.x[num_gim] - obj.x[current_player];
                                 double y3 = obj.y[num_gim] - obj.y[current_player];
                                 int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                                int panpot3 = 100 - (int)(distance3 / Max_speed);
+                                int panpot3 = 100 - (int)(distance3 / 16.0);
                                 Action_se_player("stardust.wav", panpot3);
                                 obj.gravity[p] = true;
                                 #endregion
@@ -1472,7 +1472,7 @@ namespace Gardener
                         double x3 = obj.x[num_gim] - obj.x[current_player];
                         double y3 = obj.y[num_gim] - obj.y[current_player];
                         int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                        int panpot3 = 100 - (int)(distance3 / Max_speed);
+                        int panpot3 = 100 - (int)(distance3 / 16.0);
                         Action_se_player("cannon.wav", panpot3);
                         obj.handle[num_gim] = 0;
                         obj.vy[num_obj] = -16; obj.vx[num_obj] = Max_speed * obj.direct[num_gim];
@@ -1481,8 +1481,8 @@ namespace Gardener
                         obj.draw[num_obj] = true;
                         i = Action_objef_appear(num_gim, obj.handle[num_gim], obj.x[num_gim], obj.y[num_gim], 0, 0, obj.direct[num_gim], 9);
                         ef.follow[i] = true; ef.front[i] = true;
-                        Action_effect_appear(num_gim, "shoot_smog.png", 0, obj.x[num_gim] + (Max_speed * obj.direct[num_gim]),
-                            obj.y[num_gim] - Max_speed, 0, 0, 1);
+                        Action_effect_appear(num_gim, "shoot_smog.png", 0, obj.x[num_gim] + (16.0 * obj.direct[num_gim]),
+                            obj.y[num_gim] - 16.0, 0, 0, 1);
                     }
                     if (obj.gimcnt[num_gim] <= 27)
                     {       //発射までプレイヤーを大砲に追従させる。
@@ -1570,7 +1570,7 @@ namespace Gardener
                         double x3 = obj.x[num_gim] - obj.x[current_player];
                         double y3 = obj.y[num_gim] - obj.y[current_player];
                         int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                        int panpot3 = 100 - (int)(distance3 / Max_speed);
+                        int panpot3 = 100 - (int)(distance3 / 16.0);
                         Action_se_player("swing.wav", panpot3);
                         Action_se_player("cannon.wav", panpot3);
                     }
@@ -1624,7 +1624,7 @@ namespace Gardener
                         double x3 = obj.x[num_gim] - obj.x[current_player];
                         double y3 = obj.y[num_gim] - obj.y[current_player];
                         int distance3 = (int)Math.Sqrt(x3 * x3 + y3 * y3);
-                        int panpot3 = 100 - (int)(distance3 / Max_speed);
+                        int panpot3 = 100 - (int)(distance3 / 16.0);
                         Action_se_player("swing.wav", panpot3);
                         Action_se_player("cannon.wav", panpot3);
                     }

@@ -176,7 +176,7 @@ namespace Gardener
                 st_data.Stage_load(area, stage_id, stage_room);
             }
             start_x = st_data.start_x[point_num] * 32;
-            start_y = st_data.start_y[point_num] * 32 - Max_speed;
+            start_y = st_data.start_y[point_num] * 32 - 16.0;
 
             if (save_restart)
             {
@@ -389,7 +389,7 @@ namespace Gardener
             if (_start_pos)
             {
                 start_x = st_data.start_x[point_num] * 32;
-                start_y = st_data.start_y[point_num] * 32 - Max_speed;
+                start_y = st_data.start_y[point_num] * 32 - 16.0;
                 obj.x[player_num] = start_x;
                 obj.y[player_num] = start_y;
                 obj.stat[player_num] = 0;
@@ -775,8 +775,8 @@ namespace Gardener
 
         private void Action_wall_killer(int num)
         {
-            int chip_x = (int)(obj.x[num] + Max_speed) / 32;
-            int chip_y = (int)(obj.y[num] + Max_speed) / 32;
+            int chip_x = (int)(obj.x[num] + 16.0) / 32;
+            int chip_y = (int)(obj.y[num] + 16.0) / 32;
 
             int coltype;
 

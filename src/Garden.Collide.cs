@@ -53,9 +53,9 @@ namespace Gardener {
                     div = -div;
                 }
                 for (int m = 0; m <= entry_check + 1; m++) {
-                    dir = x + Max_speed + dir_checker + 32 * -div;
+                    dir = x + 16.0 + dir_checker + 32 * -div;
                     hit_x = (int)dir / 32;
-                    hit_y = (int)(y + Max_speed + (coly / 2.0 + m) * sign) / 32;
+                    hit_y = (int)(y + 16.0 + (coly / 2.0 + m) * sign) / 32;
 
                     chip = 0;
                     if (hit_x < 0 || hit_x >= 1024 || hit_y < 0 || hit_y >= 1024) {
@@ -78,8 +78,8 @@ namespace Gardener {
                                     if (chip != 27) {
                                         dist_x = Math.Abs(x - hit_x * 32.0);
                                         dist_y = Math.Abs(y - hit_y * 32.0);
-                                        check_range_x = colx / 2.0 + Max_speed;
-                                        check_range_y = coly / 2.0 + Max_speed;
+                                        check_range_x = colx / 2.0 + 16.0;
+                                        check_range_y = coly / 2.0 + 16.0;
                                         // めり込んだ時の計算
                                         if (dist_x <= check_range_x && dist_y <= check_range_y) {
                                             if (chip == 2) {
@@ -123,10 +123,10 @@ namespace Gardener {
                                                 }
                                             }
                                             if (chip == 3 || chip == 9) {
-                                                y = y + Max_speed - (dir - Max_speed - hit_x * 32);
+                                                y = y + 16.0 - (dir - 16.0 - hit_x * 32);
                                             }
                                             if (chip == 4 || chip == 10) {
-                                                y = y + Max_speed + (dir - Max_speed - hit_x * 32);
+                                                y = y + 16.0 + (dir - 16.0 - hit_x * 32);
                                             }
                                             if (sign == 1) {
                                                 if (stat == 4) {
@@ -178,8 +178,8 @@ namespace Gardener {
                         break;
 
                     for (int n = 0; n <= 2; n++) {       // 足場では壁に絡みつかないように判定
-                        int hx = (int)(x + Max_speed + dir_checker + 32 * -div + m * sign);
-                        int hy = (int)(y + Max_speed + coly/4.0);
+                        int hx = (int)(x + 16.0 + dir_checker + 32 * -div + m * sign);
+                        int hy = (int)(y + 16.0 + coly/4.0);
 
                         hit_x = hx / 32;
                         hit_y = hy / 32 + n;
@@ -191,8 +191,8 @@ namespace Gardener {
 
                                     dist_x = Math.Abs(x - hit_x * 32.0);
                                     dist_y = Math.Abs(y - hit_y * 32.0);
-                                    check_range_x = colx / 2.0 + Max_speed;
-                                    check_range_y = coly / 2.0 + Max_speed;
+                                    check_range_x = colx / 2.0 + 16.0;
+                                    check_range_y = coly / 2.0 + 16.0;
                                     // めり込んだ時の計算
                                     if (dist_x <= check_range_x && dist_y <= check_range_y) {
                                         if (wide_check != 1) {
@@ -254,13 +254,13 @@ namespace Gardener {
                                             double originY = (hit_y - 1) * 32.0 + 16 - coly / 2.0;
                                             double x_len = x - originX;
 
-                                            if (0 < x_len && x_len < Max_speed) {
+                                            if (0 < x_len && x_len < 16.0) {
                                                 double x_cos = Math.Acos(x_len * 2.0 / 32.0);
                                                 result[10] = -Math.PI / 64 * x_len;
                                                 double y_sin = Math.Sin(x_cos) * 32.0;
                                                 y = originY + y_sin;
                                             } else {
-                                                if (x_len >= Max_speed) {
+                                                if (x_len >= 16.0) {
                                                     if (vy <= 0) {
                                                         result[9] = 1.0;
                                                         wallrun = true;
@@ -291,14 +291,14 @@ namespace Gardener {
                                             double originY = (hit_y - 1) * 32.0 + 16 - coly / 2.0;
                                             double x_len = x - originX;
 
-                                            if (Max_speed < x_len && x_len < 32.0) {
+                                            if (16.0 < x_len && x_len < 32.0) {
                                                 double x_position = 32.0 - x_len;
                                                 double x_cos = Math.Acos(x_position * 2.0 / 32.0);
                                                 result[10] = Math.PI / 64 * x_position;
                                                 double y_sin = Math.Sin(x_cos) * 32.0;
                                                 y = originY + y_sin;
                                             } else {
-                                                if (x_len <= Max_speed) {
+                                                if (x_len <= 16.0) {
                                                     if (vy <= 0) {
                                                         result[9] = 1.0;
                                                         wallrun = true;
@@ -328,8 +328,8 @@ namespace Gardener {
                                             double originY = hit_y * 32.0 + 16 - coly / 2.0;
                                             double x_len = x - originX;
 
-                                            if (0 < x_len && x_len < Max_speed) {
-                                                x_len -= Max_speed;
+                                            if (0 < x_len && x_len < 16.0) {
+                                                x_len -= 16.0;
                                                 double x_cos = Math.Acos(x_len * 2.0 / 32.0) + Math.PI;
                                                 result[10] = Math.PI / 128 * x_len;
                                                 double y_sin = Math.Sin(x_cos) * 32.0 * 0.25 - 24.0;
@@ -360,8 +360,8 @@ namespace Gardener {
                                             double originY = hit_y * 32.0 + 16 - coly / 2.0;
                                             double x_len = x - originX;
 
-                                            if (Max_speed < x_len && x_len < 32.0) {
-                                                x_len -= Max_speed;
+                                            if (16.0 < x_len && x_len < 32.0) {
+                                                x_len -= 16.0;
                                                 double x_cos = Math.Acos(x_len * 2.0 / 32.0) + Math.PI;
                                                 result[10] = Math.PI / 128 * x_len;
                                                 double y_sin = Math.Sin(x_cos) * 32.0 * 0.25 - 24.0;
@@ -399,13 +399,13 @@ namespace Gardener {
                                                 double originY = hit_y * 32.0 + 16 - coly / 2.0;
                                                 double x_len = x - originX;
 
-                                                if (-16 < x_len && x_len <= Max_speed) {
-                                                    x_len -= Max_speed;
+                                                if (-16 < x_len && x_len <= 16.0) {
+                                                    x_len -= 16.0;
                                                     double x_cos = Math.Acos(x_len * 2.0 / 32.0) + Math.PI;
                                                     result[10] = Math.PI / 128 * x_len - Math.PI * 1.5 / 10;
                                                     double y_sin = Math.Sin(x_cos) * 32.0 * 0.25 - 24.0;
                                                     y = originY + y_sin + 7.265;
-                                                    x_len += Max_speed;
+                                                    x_len += 16.0;
                                                 } else if (-16 < x_len) {
                                                     double x_cos = Math.Acos(x_len * 2.0 / 32.0) + Math.PI;
                                                     result[10] = Math.PI / 128 * x_len - Math.PI / 4;
@@ -439,12 +439,12 @@ namespace Gardener {
                                                 double x_len = x - originX;
 
                                                 if (-32 < x_len && x_len <= 0) {
-                                                    x_len += Max_speed;
+                                                    x_len += 16.0;
                                                     double x_cos = Math.Acos(x_len * 2.0 / 32.0) + Math.PI;
                                                     result[10] = Math.PI / 128 * x_len + Math.PI / 10;
                                                     double y_sin = Math.Sin(x_cos) * 32.0 * 0.25 - 24.0;
                                                     y = originY + y_sin + 7.265;
-                                                    x_len -= Max_speed;
+                                                    x_len -= 16.0;
                                                 } else if (0 < x_len) {
                                                     double x_cos = Math.Acos(x_len * 2.0 / 32.0) + Math.PI;
                                                     result[10] = Math.PI / 128 * x_len - Math.PI / 4;
@@ -480,8 +480,8 @@ namespace Gardener {
             wide_check = (int)(coly / 32.0);
             for (int l = 0; l < wide_check; l++) {
                 for (int m = 0; m <= side_check + 1; m++) {
-                    int hx = (int)(x + Max_speed + (colx / 2.0 + m) * sign);
-                    int hy = (int)(y + Max_speed + 32 * l - 16 * (wide_check - 1));
+                    int hx = (int)(x + 16.0 + (colx / 2.0 + m) * sign);
+                    int hy = (int)(y + 16.0 + 32 * l - 16 * (wide_check - 1));
                     hit_x = hx / 32;
                     hit_y = hy / 32;
                     if (l == wide_check - 1) {
@@ -520,8 +520,8 @@ namespace Gardener {
                     if (!exp) {
                         dist_x = Math.Abs(x - hit_x * 32.0);
                         dist_y = Math.Abs(y - hit_y * 32.0);
-                        check_range_x = colx / 2.0 + Max_speed;
-                        check_range_y = coly / 2.0 + Max_speed;
+                        check_range_x = colx / 2.0 + 16.0;
+                        check_range_y = coly / 2.0 + 16.0;
                         // めり込んだ時の計算
                         if (dist_x <= check_range_x && dist_y <= check_range_y) {
                             x -= (check_range_x - dist_x) * sign;
@@ -550,7 +550,7 @@ namespace Gardener {
 
             if (wallrun) {
                 for (int n = 0; n <= 2; n++) {
-                    int hy = (int)(y + Max_speed + coly / 4.0);
+                    int hy = (int)(y + 16.0 + coly / 4.0);
                     hit_y = hy / 32;
                     hit_y = hit_y + n;
 
@@ -566,8 +566,8 @@ namespace Gardener {
                         if (!exp) {
                             dist_x = Math.Abs(x - hit_x * 32.0);
                             dist_y = Math.Abs(y - hit_y * 32.0);
-                            check_range_x = colx / 2.0 + Max_speed;
-                            check_range_y = coly / 2.0 + Max_speed;
+                            check_range_x = colx / 2.0 + 16.0;
+                            check_range_y = coly / 2.0 + 16.0;
                             // めり込んだ時の計算
                             if (dist_x <= check_range_x && dist_y <= check_range_y) {
                                 if (chip == 25 || chip == 26) {
@@ -575,9 +575,9 @@ namespace Gardener {
                                         double originX = hit_x * 32.0 + 16 - colx / 2;
                                         double originY = (hit_y - 1) * 32.0 + 16;
                                         double dist_Y = y - originY;
-                                        if (Max_speed < dist_Y && dist_Y < 32.0) {
+                                        if (16.0 < dist_Y && dist_Y < 32.0) {
                                             result[10] = -Math.PI / 2 * sign;
-                                        } else if (0 < dist_Y && dist_Y <= Max_speed) {
+                                        } else if (0 < dist_Y && dist_Y <= 16.0) {
                                             double dist_angle = Math.Asin(dist_Y * 2.0 / 32.0) + Math.PI * 3 / 4;
                                             double dist_X = Math.Cos(dist_angle) * 32.0;
                                             x = originX + dist_X;
@@ -608,9 +608,9 @@ namespace Gardener {
                                         double originX = hit_x * 32.0 + 16 + colx / 2;
                                         double originY = (hit_y - 1) * 32.0 + 16;
                                         double dist_Y = y - originY;
-                                        if (Max_speed < dist_Y && dist_Y < 32.0) {
+                                        if (16.0 < dist_Y && dist_Y < 32.0) {
                                             result[10] = -Math.PI / 2 * sign;
-                                        } else if (0 < dist_Y && dist_Y <= Max_speed) {
+                                        } else if (0 < dist_Y && dist_Y <= 16.0) {
                                             double dist_angle = Math.Asin(dist_Y * 2.0 / 32.0) - Math.PI * 3 / 4;
                                             double dist_X = Math.Cos(dist_angle) * 32.0;
                                             x = originX;
@@ -857,8 +857,8 @@ namespace Gardener {
         // 23, 24, 25, 26 : ランプ型坂
         // 27 : 壁ランプ
         void Action_landeffect(int num) {
-            int chipX = (int)((obj.x[num] + Max_speed) / 32.0);
-            int chipY = (int)((obj.y[num] + Max_speed) / 32);
+            int chipX = (int)((obj.x[num] + 16.0) / 32.0);
+            int chipY = (int)((obj.y[num] + 16.0) / 32);
             int chip_ground;
 
             // 現在位置を調べて、水場だったら
@@ -904,7 +904,7 @@ namespace Gardener {
             }
 
             // 進行方向を調べて、移動場所だったら
-            chipX = (int)((obj.x[num] + Max_speed) / 32.0);
+            chipX = (int)((obj.x[num] + 16.0) / 32.0);
             chipY = (int)(obj.y[num] / 32.0);
             chipX = chipX + obj.direct[num];
             if (chipX < 0 || chipY < 0 || chipX >= stage_width) {
@@ -941,7 +941,7 @@ namespace Gardener {
             }
             
             // 足元を調べて、移動場所だったら
-            chipX = (int)((obj.x[num] + Max_speed) / 32.0);
+            chipX = (int)((obj.x[num] + 16.0) / 32.0);
             chipY = (int)((obj.y[num] + 48.0) / 32.0);
             if (chipX < 0 || chipY < 0 || chipX >= stage_width || chipY >= stage_height) {
                 chip_ground = 0;

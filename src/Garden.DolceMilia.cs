@@ -487,9 +487,9 @@ namespace Gardener
 
             if (obj.stat[num] == 46)
             {
-                int i = (int)((obj.x[num] + Max_speed) / 32);
+                int i = (int)((obj.x[num] + 16.0) / 32);
                 int j;
-                for (j = (int)((obj.y[num] + Max_speed) / 32); j > 0; j--)
+                for (j = (int)((obj.y[num] + 16.0) / 32); j > 0; j--)
                 {
                     int effect_id = map_collision[i, j];
                     if (effect_id == 16 && this.mat.material_num[6] >= 1)
@@ -504,7 +504,7 @@ namespace Gardener
                         {
                             obj.child_ef[num, 0] = this.Action_effect_appear(num, "magnethand.png", 1, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
                             ef.follow[obj.child_ef[num, 0]] = true;
-                            ef.follow_x[obj.child_ef[num, 0]] = Max_speed;
+                            ef.follow_x[obj.child_ef[num, 0]] = 16.0;
                             ef.follow_y[obj.child_ef[num, 0]] = -32;
                             ef.blender[obj.child_ef[num, 0]] = 1;
                             ef.blend_pal[obj.child_ef[num, 0]] = 192;
@@ -525,7 +525,7 @@ namespace Gardener
                         {
                             obj.child_ef[num, 0] = this.Action_effect_appear(num, "magnethand.png", 0, obj.x[num], obj.y[num], 0, 0, obj.direct[num]);
                             ef.follow[obj.child_ef[num, 0]] = true;
-                            ef.follow_x[obj.child_ef[num, 0]] = Max_speed;
+                            ef.follow_x[obj.child_ef[num, 0]] = 16.0;
                             ef.follow_y[obj.child_ef[num, 0]] = -32;
                             ef.blender[obj.child_ef[num, 0]] = 1;
                             ef.blend_pal[obj.child_ef[num, 0]] = 192;
@@ -602,9 +602,9 @@ namespace Gardener
                 if (obj.move_count[num] == 15)
                 {
                     obj.vy[num] = 0;
-                    eff_id = this.Action_effect_appear(num, "slash_2.png", 0, obj.x[num] + Max_speed * obj.direct[num], obj.y[num], 0, 0, obj.direct[num]);
+                    eff_id = this.Action_effect_appear(num, "slash_2.png", 0, obj.x[num] + 16.0 * obj.direct[num], obj.y[num], 0, 0, obj.direct[num]);
                     ef.follow[eff_id] = true;
-                    ef.follow_y[eff_id] = Max_speed;
+                    ef.follow_y[eff_id] = 16.0;
                     ef.blender[eff_id] = 1;
                     ef.blend_pal[eff_id] = 192;
                 }
@@ -641,7 +641,7 @@ namespace Gardener
                     obj.land[num] = true;
                     obj.vy[num] = 0;
                     obj.vx[num] = 0;
-                    eff_id = this.Action_effect_appear(num, "slash_3.png", 0, obj.x[num] + Max_speed * obj.direct[num], obj.y[num] + Max_speed, obj.direct[num] * 24, 0, obj.direct[num]);
+                    eff_id = this.Action_effect_appear(num, "slash_3.png", 0, obj.x[num] + 16.0 * obj.direct[num], obj.y[num] + 16.0, obj.direct[num] * 24, 0, obj.direct[num]);
                     obj.child_ef[num, 0] = eff_id;
                     ef.blender[eff_id] = 1;
                     ef.blend_pal[eff_id] = 192;
@@ -655,7 +655,7 @@ namespace Gardener
                 if (obj.child_ef[num, 0] != (-1) && obj.move_count[num] >= 2 && ef.exist[obj.child_ef[num, 0]])
                 {
                     int before_eff_id = obj.child_ef[num, 0];
-                    eff_id = this.Action_effect_appear(num, "wave.png", 0, ef.x[before_eff_id] - Max_speed * ef.direct[before_eff_id], ef.y[before_eff_id] - Max_speed, 0, 0, ef.direct[before_eff_id]);
+                    eff_id = this.Action_effect_appear(num, "wave.png", 0, ef.x[before_eff_id] - 16.0 * ef.direct[before_eff_id], ef.y[before_eff_id] - 16.0, 0, 0, ef.direct[before_eff_id]);
                     ef.blender[eff_id] = 1;
                     ef.blend_pal[eff_id] = 192;
                     int hit_id = this.Action_hit_appear(obj.element[num], eff_id, 3, 0, 0, 64, 32, 12);

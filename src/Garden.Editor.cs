@@ -399,7 +399,7 @@ namespace Gardener
                     {
                         if (obj.wait_cnt[num] == 1)
                         {
-                            Anyst_setting(selector, Max_speed, Max_speed, true, -1, "もどる\\b[2]＋\\b[6]");
+                            Anyst_setting(selector, 16.0, 16.0, true, -1, "もどる\\b[2]＋\\b[6]");
                         }
 
                         if (kill_cnt >= boss_counter)

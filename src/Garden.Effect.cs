@@ -757,8 +757,8 @@ namespace Gardener
             int chip = 0;
 
 
-            x = (int)(_x + Max_speed) / 32;
-            y = (int)(_y + Max_speed) / 32;
+            x = (int)(_x + 16.0) / 32;
+            y = (int)(_y + 16.0) / 32;
             if (x < 0 || x >= 1024 || y < 0 || y >= 1024)
             {
                 delete = true;

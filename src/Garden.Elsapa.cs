@@ -118,11 +118,11 @@ namespace Gardener
                                 {
                                     Action_effect_dispose(obj.child_ef[num, 1]);
                                 }
-                                var id = Action_beffect_appear(num, "life.png", 0, obj.x[num] + Max_speed * obj.direct[num], obj.y[num], Max_speed * obj.direct[num], 0.0, obj.direct[num], "", "kiseki", "Heart_Arrow.png", true, false);
+                                var id = Action_beffect_appear(num, "life.png", 0, obj.x[num] + 16.0 * obj.direct[num], obj.y[num], Max_speed * obj.direct[num], 0.0, obj.direct[num], "", "kiseki", "Heart_Arrow.png", true, false);
                                 ef.blender[id] = 1;
                                 ef.blend_pal[id] = 255;
                                 obj.child_ef[num, 0] = id;
-                                var c = Action_hit_appear(obj.element[num], id, 3, 0.0, 0.0, Max_speed, Max_speed, 32);
+                                var c = Action_hit_appear(obj.element[num], id, 3, 0.0, 0.0, 16.0, 16.0, 32);
                                 hit.capture[c] = true;
                                 obj.s_hit_id[num] = c;
                                 Action_se_stop("charge_bullet.wav");
@@ -136,7 +136,7 @@ namespace Gardener
                                 {
                                     Action_effect_dispose(obj.child_ef[num, 1]);
                                 }
-                                var id = Action_beffect_appear(num, "life_p.png", 0, obj.x[num] + Max_speed * obj.direct[num], obj.y[num], Max_speed * obj.direct[num], 0.0, obj.direct[num], "", "kiseki", "Heart_Arrow_p.png", false, false);
+                                var id = Action_beffect_appear(num, "life_p.png", 0, obj.x[num] + 16.0 * obj.direct[num], obj.y[num], Max_speed * obj.direct[num], 0.0, obj.direct[num], "", "kiseki", "Heart_Arrow_p.png", false, false);
                                 ef.extend[id] = 2.0;
                                 ef.blender[id] = 1;
                                 ef.blend_pal[id] = 255;
@@ -157,11 +157,11 @@ namespace Gardener
                 {
                     if (obj.move_count[num] < a)
                     {
-                        var id = Action_beffect_appear(num, "life.png", 0, obj.x[num] + Max_speed * obj.direct[num], obj.y[num], Max_speed * obj.direct[num], 0.0, obj.direct[num], "", "kiseki", "Heart_Arrow.png", true, false);
+                        var id = Action_beffect_appear(num, "life.png", 0, obj.x[num] + 16.0 * obj.direct[num], obj.y[num], Max_speed * obj.direct[num], 0.0, obj.direct[num], "", "kiseki", "Heart_Arrow.png", true, false);
                         ef.blender[id] = 1;
                         ef.blend_pal[id] = 255;
                         obj.child_ef[num, 0] = id;
-                        var c = Action_hit_appear(obj.element[num], id, 3, 0.0, 0.0, Max_speed, Max_speed, 32);
+                        var c = Action_hit_appear(obj.element[num], id, 3, 0.0, 0.0, 16.0, 16.0, 32);
                         hit.capture[c] = true;
                         obj.s_hit_id[num] = c;
                         Action_se_player("shot.wav");
@@ -293,7 +293,7 @@ namespace Gardener
                     var id = Action_effect_appear(num, "spring_eff.png", 0, obj.x[num] + 32.0 * obj.direct[num], obj.y[num], 0.0, 0.0, obj.direct[num]);
                     ef.follow[id] = true;
                     ef.blend_pal[id] = 192;
-                    ef.follow_x[id] = Max_speed;
+                    ef.follow_x[id] = 16.0;
                     ef.follow_y[id] = -16.0;
                     var ch1 = Action_hit_appear(obj.element[num], num, obj.element[num], 0.0, -32.0, 80.0, 80.0, 3);
                     hit.el_vx[ch1] = 10.0 * obj.direct[num];
@@ -677,7 +677,7 @@ namespace Gardener
                 }
                 if (obj.move_count[num] == 5)
                 {
-                    obj.child_ef[num, 0] = Action_effect_appear(num, "spring_eff2.png", 3, obj.x[num] + Max_speed * obj.direct[num], obj.y[num], 0.0, 10.0, obj.direct[num]);
+                    obj.child_ef[num, 0] = Action_effect_appear(num, "spring_eff2.png", 3, obj.x[num] + 16.0 * obj.direct[num], obj.y[num], 0.0, 10.0, obj.direct[num]);
                     ef.animanual[obj.child_ef[num, 0]] = true;
                     ef.blend_pal[obj.child_ef[num, 0]] = 192;
                     ef.gravity[obj.child_ef[num, 0]] = true;

@@ -884,7 +884,7 @@ namespace Gardener
                         obj.stat[num] = 48;
                         obj.gravity[num] = false;
                         obj.vx[num] = (427 - obj.x[num]) / 60;
-                        obj.vy[num] = (Max_speed - obj.y[num]) / 60;
+                        obj.vy[num] = (16.0 - obj.y[num]) / 60;
                         obj.move_count[num] = 0;
                     }
                     if (obj.wait_cnt[num] == 120)

@@ -424,10 +424,10 @@ namespace Gardener
 			double bbox_x = x1t + col_x1 * 0.5;
 			double bbox_y = y1t + col_y1 * 0.5;
 			//マップ座標に置き換え
-			int col_l = (int)(hbox_x + Max_speed) / 32;
-			int col_s = (int)(hbox_y + Max_speed) / 32;
-			int col_r = (int)(bbox_x + Max_speed) / 32;
-			int col_b = (int)(bbox_y + Max_speed) / 32;
+			int col_l = (int)(hbox_x + 16.0) / 32;
+			int col_s = (int)(hbox_y + 16.0) / 32;
+			int col_r = (int)(bbox_x + 16.0) / 32;
+			int col_b = (int)(bbox_y + 16.0) / 32;
 			int col_retX = col_r - col_l + 1;
 			int col_retY = col_b - col_s + 1;
 			for (int x = 0; x < col_retX; x++)
@@ -484,7 +484,7 @@ namespace Gardener
 							double x_dist = obj.x[cammera_obj] - obj.x[num_gim];
 							double y_dist = obj.y[cammera_obj] - obj.y[num_gim];
 							radian = Math.Sqrt(x_dist * x_dist + y_dist * y_dist);
-							vol = 100 - ((int)radian / (int)Max_speed);
+							vol = 100 - ((int)radian / 16);
 							Action_se_player("refractor.wav", vol);
 							refrec_k = true;
 						}
@@ -505,7 +505,7 @@ namespace Gardener
 							double x_dist = obj.x[cammera_obj] - obj.x[num_gim];
 							double y_dist = obj.y[cammera_obj] - obj.y[num_gim];
 							radian = Math.Sqrt(x_dist * x_dist + y_dist * y_dist);
-							vol = 100 - ((int)radian / (int)Max_speed);
+							vol = 100 - ((int)radian / 16);
 							Action_se_player("refractor.wav", vol);
 							refrec_k = true;
 						}
@@ -531,7 +531,7 @@ namespace Gardener
 							double x_dist = obj.x[cammera_obj] - obj.x[num_gim];
 							double y_dist = obj.y[cammera_obj] - obj.y[num_gim];
 							radian = Math.Sqrt(x_dist * x_dist + y_dist * y_dist);
-							vol = 100 - ((int)radian / (int)Max_speed);
+							vol = 100 - ((int)radian / 16);
 							Action_se_player("refractor.wav", vol);
 							refrec_k = true;
 						}
@@ -552,7 +552,7 @@ namespace Gardener
 							double x_dist = obj.x[cammera_obj] - obj.x[num_gim];
 							double y_dist = obj.y[cammera_obj] - obj.y[num_gim];
 							radian = Math.Sqrt(x_dist * x_dist + y_dist * y_dist);
-							vol = 100 - ((int)radian / (int)Max_speed);
+							vol = 100 - ((int)radian / 16);
 							Action_se_player("refractor.wav", vol);
 							refrec_k = true;
 						}
@@ -765,7 +765,7 @@ namespace Gardener
 				obj.take_id[current_player] = num_g;
 				obj.carried[num_g] = current_player;
 				obj.x[num_g] = obj.x[current_player];
-				obj.y[num_g] = obj.y[current_player] - (obj.col_y[num_g] + obj.col_y[current_player] - Max_speed) / 2;
+				obj.y[num_g] = obj.y[current_player] - (obj.col_y[num_g] + obj.col_y[current_player] - 16.0) / 2;
 				if(blingim_id == 50)
 				{
 					phantom_obj = num_g;

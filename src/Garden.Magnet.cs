@@ -82,8 +82,8 @@ namespace Gardener
         //棒の後ろにあるグリッド情報を返す磁力用
         int Action_magnet_power(int num)
         {
-            int grid_x = (int)((obj.x[num] + Max_speed) / 32d);
-            int grid_y = (int)((obj.y[num] + Max_speed) / 32d);
+            int grid_x = (int)((obj.x[num] + 16.0) / 32d);
+            int grid_y = (int)((obj.y[num] + 16.0) / 32d);
             int temp = 0;
             for (int j = grid_y; j > 0; j--)
             {

@@ -594,7 +594,7 @@ namespace Gardener
 				}
 			}
 			obj.x[current_player] = number_x[(int)stage_cursor] * 32;
-			obj.y[current_player] = number_y[(int)stage_cursor] * 32 - Max_speed;
+			obj.y[current_player] = number_y[(int)stage_cursor] * 32 - 16.0;
 			mappos_x = number_x[(int)stage_cursor];
 			mappos_y = number_y[(int)stage_cursor];
 		}

@@ -1035,7 +1035,7 @@ namespace Gardener
         {
             int gmnum = 0;
             bool cnt = false;
-            gmnum = Action_gimmick_take(num_obj, obj.x[num_obj] + obj.direct[num_obj] * Max_speed, obj.y[num_obj] + Max_speed, obj.col_x[num_obj], obj.col_y[num_obj]);
+            gmnum = Action_gimmick_take(num_obj, obj.x[num_obj] + obj.direct[num_obj] * 16.0, obj.y[num_obj] + 16.0, obj.col_x[num_obj], obj.col_y[num_obj]);
             if (gmnum != -1)
             {
                 //掴めるものを見つけた際の処理

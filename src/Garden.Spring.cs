@@ -75,7 +75,7 @@ namespace Gardener
                     eff = Action_effect_appear(num, "spring_eff.png", 0, obj.x[num] + (32 * obj.direct[num]), obj.y[num], 0, 0, obj.direct[num]);
                     ef.follow[eff] = true;
                     ef.blend_pal[eff] = 192;
-                    ef.follow_x[eff] = Max_speed;
+                    ef.follow_x[eff] = 16.0;
                     ef.follow_y[eff] = -16;
 
                     temp_num = Action_hit_appear(obj.element[num], num, obj.element[num], 0, -32, 80, 80, 3);
@@ -395,7 +395,7 @@ namespace Gardener
                 if (obj.land[num] == false && obj.move_count[num] >= 19)
                 {
                     temp_num = Action_hit_appear(obj.element[num], eff,
-                        3, 0, Max_speed, 48, 64, 2);
+                        3, 0, 16.0, 48, 64, 2);
                     hit.el_vx[temp_num] = -10 * obj.direct[num];
                     hit.el_vy[temp_num] = 30;
                     hit.power[temp_num] = 1;

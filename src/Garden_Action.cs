@@ -596,7 +596,7 @@ namespace Gardener
 						obj.fukidashi_pop[id] = false;
 						if (obj.col_x[id] == 64)
 						{
-							obj.col_x[id] = Max_speed;
+							obj.col_x[id] = 16.0;
 						}
 						else
 						{

@@ -873,7 +873,7 @@ namespace Gardener
 						if ( -1 < obj.child_obj[ num, hand_l ] )
 						{
 							temp = rand.Next( 27 );
-							obj.x[ obj.child_obj[ num, hand_l ] ] = Max_speed + ( 32.0 * temp );
+							obj.x[ obj.child_obj[ num, hand_l ] ] = 16.0 + ( 32.0 * temp );
 							obj.y[ obj.child_obj[ num, hand_l ] ] = -32.0;
 							obj.vx[ obj.child_obj[ num, hand_l ] ] = 0.0;
 							obj.vy[ obj.child_obj[ num, hand_l ] ] = Max_speed;

@@ -278,7 +278,7 @@ namespace Gardener
                 }
             }
 
-            sound_pan = 100 - (int) (p_r / Max_speed);
+            sound_pan = 100 - (int) (p_r / 16.0);
             Action_se_player("switch.wav", sound_pan);
         }
 
@@ -525,7 +525,7 @@ namespace Gardener
                 }
             }
 
-            sound_pan = 100 - (int) (p_r / Max_speed);
+            sound_pan = 100 - (int) (p_r / 16.0);
             Action_se_player("switch.wav", sound_pan);
         }
 

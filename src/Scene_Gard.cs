@@ -42,7 +42,7 @@ namespace Gardener
                     else { craft_menu[0] = false; }
                     if (obj.stat[num] == 35)
                     {
-                        double p_b = 255 * (double)(obj.think_fade[num]) / Max_speed;
+                        double p_b = 255 * (double)(obj.think_fade[num]) / 16.0;
                         p = (int)(p_b);
                         DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, p);
                         int mt_id = recipe_table[craft_cursor];
@@ -102,7 +102,7 @@ namespace Gardener
             
             if(obj.fukidashi[num] >= 1 && obj.fukidashi_pop[num])   //ふきだしメニューの描画
             {
-                DX.DrawRotaGraph(draw_x, draw_y - (int)((obj.col_y[num] / 2 + Max_speed)), 1, 0, system.fukidashi[obj.fuki_graf[num]], 1, s);
+                DX.DrawRotaGraph(draw_x, draw_y - (int)((obj.col_y[num] / 2 + 16.0)), 1, 0, system.fukidashi[obj.fuki_graf[num]], 1, s);
             }
             if (obj.fase[num])   //マスク（前景）描画
             {
@@ -152,8 +152,8 @@ namespace Gardener
             if (d == 5) { return; }    //タイルセットファイルが認識されてなければ返して終了
             int hashi_x = cam_x / sc_chip - 1;   //カメラ座標からマップタイル番号を割り算で算出しスクロール軽減
             int hashi_y = cam_y / sc_chip - 1;
-            int x_local = (int)(obj.x[current_player] + Max_speed);
-            int y_local = (int)(obj.y[current_player] + Max_speed + obj.col_y[current_player] / 4);
+            int x_local = (int)(obj.x[current_player] + 16.0);
+            int y_local = (int)(obj.y[current_player] + 16.0 + obj.col_y[current_player] / 4);
             int x_pic = x_local / sc_chip;
             int y_pic = y_local / sc_chip;
             int wait_peeper = anichip_count / 10;
