@@ -3322,7 +3322,7 @@ namespace Gardener
                         obj.move_count[num] = 0;
                     }
 
-                    if (obj.wait_cnt[num] == window_y)
+                    if (obj.wait_cnt[num] == 480)
                     {
                         # region "造った床を解除"
 

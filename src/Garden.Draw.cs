@@ -569,7 +569,7 @@ namespace Gardener
         //ズーム効果
         void Action_zoom_draw()
         {
-            DX.GetDrawScreenGraph(0, 0, 854, window_y, Screen_shot);
+            DX.GetDrawScreenGraph(0, 0, window_x, window_y, Screen_shot);
             DX.DrawRotaGraph(427 + zoom_x, 240 + zoom_y, zoom_extend, 0, Screen_shot, DX.FALSE);
         }
 
@@ -591,7 +591,7 @@ namespace Gardener
                 case 1://zoom_in
                     if (fade_count >= 30)
                     {
-                        DX.DrawBox(0, 0, 854, window_y, DX.GetColor(0, 0, 0), DX.TRUE);
+                        DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0, 0, 0), DX.TRUE);
                         //カウンタリセット、通常状態に戻る
                         fade_type = 3;
                         if (scene == 1)
@@ -606,7 +606,7 @@ namespace Gardener
 
                         //ブラックアウトマスク用スクリーンハンドルへ書き込み開始
                         DX.SetDrawScreen(black_handle);
-                        DX.DrawBox(0, 0, 854, window_y, DX.GetColor(0, 0, 0), 1);
+                        DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0, 0, 0), 1);
                         //ブラックマスク生成
                         circle_x = (int)(obj.x[current_player] - cam_x);
                         circle_y = (int)(obj.y[current_player] - cam_y);
@@ -628,7 +628,7 @@ namespace Gardener
                 case 2://zoom_out
                     //ブラックアウトマスク用スクリーンハンドルへ書き込み開始
                     DX.SetDrawScreen(black_handle);
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(0, 0, 0), 1);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0, 0, 0), 1);
 
                     if (spiner_draw)
                     {
@@ -658,19 +658,19 @@ namespace Gardener
 
                     break;
                 case 3://stay
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(0, 0, 0), DX.TRUE);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0, 0, 0), DX.TRUE);
 
                     break;
 
                 case 6://stay White
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(255, 255, 255), DX.TRUE);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(255, 255, 255), DX.TRUE);
 
                     break;
 
                 case 4://fade_in
                     color = (255.0) * ((double)(fade_count) / 30.0);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, (int)(color));
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(0, 0, 0), 1);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0, 0, 0), 1);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                     if (fade_count >= 30)
                     {
@@ -684,7 +684,7 @@ namespace Gardener
                 case 5: //fade_out
                     color = (255.0) * ((double)(30 - fade_count) / 30.0);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, (int)(color));
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(0, 0, 0), 1);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(0, 0, 0), 1);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                     if (fade_count >= 30)
                     {
@@ -698,7 +698,7 @@ namespace Gardener
                 case 8://fade_in White
                     color = (255.0) * ((double)(fade_count) / 6);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, (int)(color));
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(255, 255, 255), 1);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(255, 255, 255), 1);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                     if (fade_count >= 6)
                     {
@@ -712,7 +712,7 @@ namespace Gardener
                 case 7: //fade_out WHite
                     color = (255.0) * ((double)(6 - fade_count) / 6);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, (int)(color));
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(255, 255, 255), 1);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(255, 255, 255), 1);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                     if (fade_count >= 6)
                     {
@@ -735,7 +735,7 @@ namespace Gardener
                         color = (255.0) * ((double)(bignum2 - fade_count + bignum1) / bignum2);
                     }
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, (int)(color));
-                    DX.DrawBox(0, 0, 854, window_y, DX.GetColor(flash_r, flash_g, flash_b), 1);
+                    DX.DrawBox(0, 0, window_x, window_y, DX.GetColor(flash_r, flash_g, flash_b), 1);
                     DX.SetDrawBlendMode(DX.DX_BLENDMODE_ALPHA, 255);
                     if (fade_count >= flash_time)
                     {

@@ -195,7 +195,7 @@ namespace Gardener
 				{
 					mes = st_data.area_explain[(int)area_cursor];
 					Draw_string(mes,gx,gy,mes.Length);
-					DX.DrawRotaGraph(window_y+extra_x,288,1,0,system.stage_icon[(int)area_cursor],1);
+					DX.DrawRotaGraph(480+extra_x,288,1,0,system.stage_icon[(int)area_cursor],1);
 				}	
 			}else if (m_scene == tablenum)
 			{

@@ -210,7 +210,7 @@ namespace Gardener
       int leftbox_sabun_y = 32;
       int trench_x = 128, trench_y = 96;
 
-      DX.DrawBox(0, 64, 854, window_y, DX.GetColor(255, 224, 244), 1);
+      DX.DrawBox(0, 64, window_x, window_y, DX.GetColor(255, 224, 244), 1);
       DX.GetColor(255, 128, 192);
       DX.DrawGraph(0, 0, system.soundtest_bg, 1);
 
@@ -410,14 +410,14 @@ namespace Gardener
               {
                 DX.ChangeWindowMode(DX.TRUE);
                 double extendRate = 1.0;
-                DX.SetGraphMode(854, window_y, 32);
+                DX.SetGraphMode(window_x, window_y, 32);
                 DX.SetWindowSizeExtendRate(extendRate);
                 Title_Reloading_path();
               }
               else
               {
                 DX.SetFullScreenResolutionMode(DX.DX_FSRESOLUTIONMODE_DESKTOP);
-                DX.SetGraphMode(854, window_y, 32);
+                DX.SetGraphMode(window_x, window_y, 32);
                 DX.ChangeWindowMode(DX.FALSE);
                 Title_Reloading_path();
 
