@@ -112,7 +112,7 @@ namespace Gardener
             License_book[1] = DX.LoadGraph(Directly + "License2.png");
             File_Eraser[0] = DX.LoadGraph(Directly + "delete.png");
             File_Eraser[1] = DX.LoadGraph(Directly + "delete2.png");
-            others_menu = Grafics.Load_grafics("others_menu.png", "system/", database_max, 48);
+            others_menu = Grafics.Load_grafics("others_menu.png", "system/", 256, 48);
             others_icons = Grafics.Load_grafics("others_icon.png", "system/", 48, 48);
             soundtest_bg = DX.LoadGraph(Directly + "bgmtest.png");
             for (int i = 0; i < 5; i++)
